@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UICoinsEarned : UIBase 
+{
+	public void AcceptButtonOnClick()
+	{		
+		if(!inputActive)
+		{
+			return;
+		}
+		UIManager.Instance.BackUI();	
+	}
+
+	public override void OnCancel()
+	{
+		// Cancel shares the accept path, so both close the screen only while input is active.
+		AcceptButtonOnClick();
+	}
+}

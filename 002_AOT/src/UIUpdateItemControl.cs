@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class UIUpdateItemControl : UIBehaviour {
+    [SerializeField]
+    UIUpdateItem[] m_items;
+
+    protected override void Awake() {
+        base.Awake();
+
+        m_items = GetComponentsInChildren<UIUpdateItem>();
+    }
+
+    public void DisableAllItem() {
+        for (int i = 0; i < m_items.Length; i++) {
+            m_items[i].gameObject.SetActive(false);
+        }
+    }
+    
+    public void ActiveItem(int updateId, object obj) {
+        for (int i = 0; i < m_items.Length; i++) {
+            if(m_items[i].updateId == updateId) {
+                m_items[i].gameObject.SetActive(true);
+                m_items[i].SetAttribute(obj);
+            }
+        }
+    }
+}
