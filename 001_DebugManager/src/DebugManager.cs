@@ -122,9 +122,9 @@ namespace DebugManager
             if (Input.GetButtonDown("Fire1"))
             {
                 Vector3 mousePos = Input.mousePosition;
-                // area.x is 20% of the screen height and area.y 20% of the width; on a 1920x1080
-                // screen that gives 216 px horizontally and 384 px vertically.
-                Vector2 area = new Vector2(Screen.height * 0.2f, Screen.width * 0.2f);
+                // area.x is 20% of the screen width and area.y 20% of the height; on a 1920x1080
+                // screen that gives 384 px horizontally and 216 px vertically.
+                Vector2 area = new Vector2(Screen.width * 0.2f, Screen.height * 0.2f);
 
                 // The sequence uses Input.mousePosition, whose origin is the bottom-left corner:
                 // tap bottom-left, top-left, bottom-right, top-right, then press in the right band
@@ -185,7 +185,7 @@ namespace DebugManager
             else if (Input.GetButtonUp("Fire1"))
             {
                 Vector3 mousePos = Input.mousePosition;
-                Vector2 area = new Vector2(Screen.height * 0.2f, Screen.width * 0.2f);
+                Vector2 area = new Vector2(Screen.width * 0.2f, Screen.height * 0.2f);
 
                 switch (m_Step)
                 {

@@ -1,0 +1,167 @@
+// Stand-in for the Google Mobile Ads plugin and its Unity Ads mediation adapter (ad service, not rebuilt): no ads are fetched; an ad with a unit id loads at once.
+using System;
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+
+    public class AdSize
+    {
+        public static readonly AdSize SmartBanner = new AdSize();
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class AdRequest
+    {
+        public Dictionary<string, string> Extras { get; private set; }
+
+        public class Builder
+        {
+            private readonly Dictionary<string, string> m_extras = new Dictionary<string, string>();
+
+            public Builder AddExtra(string key, string value)
+            {
+                m_extras[key] = value;
+                return this;
+            }
+
+            public AdRequest Build() { return new AdRequest { Extras = new Dictionary<string, string>(m_extras) }; }
+        }
+    }
+
+    public static class MobileAds
+    {
+        public static string appId;
+
+        public static void Initialize(string appId) { MobileAds.appId = appId; }
+    }
+
+    // Raises the load result; every ad loads when its unit id is not empty.
+    internal static class AdLoad
+    {
+        internal static void Raise(object ad, bool loaded, EventHandler<EventArgs> onLoaded, EventHandler<AdFailedToLoadEventArgs> onFailed)
+        {
+            if (loaded && onLoaded != null) onLoaded(ad, EventArgs.Empty);
+            if (!loaded && onFailed != null) onFailed(ad, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
+        }
+    }
+
+    public class InterstitialAd
+    {
+        private readonly string m_unitId;
+        private bool m_loaded;
+
+        public InterstitialAd(string adUnitId) { m_unitId = adUnitId; }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request)
+        {
+            m_loaded = !string.IsNullOrEmpty(m_unitId);
+            AdLoad.Raise(this, m_loaded, OnAdLoaded, OnAdFailedToLoad);
+        }
+
+        public bool IsLoaded() { return m_loaded; }
+
+        // Shown and closed at once; an interstitial is shown only once.
+        public void Show()
+        {
+            if (!m_loaded) return;
+            m_loaded = false;
+            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+        }
+
+        public void Destroy() { m_loaded = false; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        private static RewardBasedVideoAd s_instance;
+        private bool m_loaded;
+
+        public static RewardBasedVideoAd Instance { get { return s_instance ?? (s_instance = new RewardBasedVideoAd()); } }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        internal static void Reset() { s_instance = null; }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            m_loaded = !string.IsNullOrEmpty(adUnitId);
+            AdLoad.Raise(this, m_loaded, OnAdLoaded, OnAdFailedToLoad);
+        }
+
+        public bool IsLoaded() { return m_loaded; }
+
+        // Watched to the end: rewarded, then closed; the video is used up.
+        public void Show()
+        {
+            if (!m_loaded) return;
+            m_loaded = false;
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+        }
+    }
+
+    public class BannerView
+    {
+        // The banner made last, for tests.
+        public static BannerView last;
+
+        private readonly string m_unitId;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            m_unitId = adUnitId;
+            this.position = position;
+            last = this;
+        }
+
+        public AdPosition position { get; private set; }
+        public bool isLoaded { get; private set; }
+        // A loaded banner is on screen until hidden or destroyed.
+        public bool visible { get; private set; }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public void LoadAd(AdRequest request)
+        {
+            isLoaded = visible = !string.IsNullOrEmpty(m_unitId);
+            AdLoad.Raise(this, isLoaded, OnAdLoaded, OnAdFailedToLoad);
+        }
+
+        public void Show() { visible = isLoaded; }
+
+        public void Hide() { visible = false; }
+
+        public void Destroy() { isLoaded = visible = false; }
+    }
+}
+
+namespace GoogleMobileAds.Api.Mediation.UnityAds
+{
+    public class UnityAds
+    {
+        // The consent last passed on (null until called).
+        public static bool? gdprConsent;
+
+        public static void SetGDPRConsentMetaData(bool consent) { gdprConsent = consent; }
+    }
+}

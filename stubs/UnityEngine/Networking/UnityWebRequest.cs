@@ -1,0 +1,51 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest (engine, not rebuilt): a real HTTP GET, run off the main thread.
+using System;
+using System.Text;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+        public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public string url { get; private set; }
+        // Seconds; 0 uses the stand-in's short default.
+        public int timeout { get; set; }
+        public bool isDone { get; private set; }
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get { return responseCode >= 400; } }
+        public DownloadHandler downloadHandler { get; private set; }
+
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri, downloadHandler = new DownloadHandler() }; }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            // The answer arrives on a pool thread; it is applied on the main loop, as Unity does.
+            Http.Get(url, timeout).ContinueWith(t => Engine.Post(() =>
+            {
+                HttpResult r = t.Result;
+                responseCode = r.code;
+                downloadHandler.data = r.body;
+                isNetworkError = r.networkError != null;
+                error = r.networkError ?? (r.code >= 400 ? "HTTP/1.1 " + r.code + " " + r.reason : null);
+                isDone = true;
+                operation.Complete();
+            }));
+            return operation;
+        }
+
+        public void Dispose() { }
+    }
+}
