@@ -206,11 +206,6 @@ public abstract class AGameRules : Singleton<AGameRules>
 	{
         nextEnveriomentShop = _SpanwerManager.GetRandomEnveriomentShopOnMap();
 
-        // Copies the horde totals into the game totals, replacing rather than adding to them.
-        gameData.coins = hordeData.coins;
-        gameData.experience = hordeData.experience;
-        gameData.enemiesKilled = hordeData.enemiesKilled;
-
         hordeData = new GameData();
         _HordeNumber++;
         // Sets the new horde's setting after the counter moves on, so the broadcasts below use the
@@ -218,7 +213,7 @@ public abstract class AGameRules : Singleton<AGameRules>
         hordeSetting = gameSetting.GetHorde(_HordeNumber);
 
         Messenger.Broadcast ( EventID.InGameEvent.numberEnemiesHorde, hordeSetting.numberEnemies );
-		Messenger.Broadcast ( EventID.InGameEvent.numberHordes, currentHorde );
+		Messenger.Broadcast ( EventID.InGameEvent.numberCurrentHordes, currentHorde );
         Messenger.Broadcast(EventID.InGameEvent.numberHordes, gameSetting.numberHorde);
         _SpanwerManager.CreatePickups();
 	}
@@ -282,6 +277,7 @@ public abstract class AGameRules : Singleton<AGameRules>
 
 		// The counters change even if the enemy was not in the instance list.
 		hordeData.enemiesKilled += 1;
+		gameData.enemiesKilled += 1;
 		m_EnemiesInGame--;
 		PlayerDataManager.Instance.enemiesKilled += 1;
 
@@ -295,6 +291,7 @@ public abstract class AGameRules : Singleton<AGameRules>
 		// The product is truncated: 7 coins times 1.5 gives 10.
 		int numberCoinsMultiplied = (int)( numberCoins * gameStatistics.coinsMultiplier);
 		hordeData.coins += numberCoinsMultiplied;
+		gameData.coins += numberCoinsMultiplied;
 		Messenger.Broadcast ( EventID.InGameEvent.addCoins, numberCoinsMultiplied );
 	}
 
@@ -304,6 +301,7 @@ public abstract class AGameRules : Singleton<AGameRules>
 		// Passes only this kill's multiplied experience, not the running total.
 		player.charStatus.SetCurrentExp( experienceMultiplied );
 		hordeData.experience += experienceMultiplied;
+		gameData.experience += experienceMultiplied;
 		Messenger.Broadcast ( EventID.InGameEvent.addExperience, experienceMultiplied );
 	}
 

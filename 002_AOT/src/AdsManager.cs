@@ -152,10 +152,8 @@ public class AdsManager : MonoBehaviour {
 
             float timer = 0f;
             while (timer < m_interstitialTime) {
-                // Each frame adds fixedDeltaTime instead of the frame time, so the real wait
-                // depends on frame rate: at 30 fps with a 0.02 step, 120 "seconds" take about 200
-                // real seconds.
-                timer += Time.fixedDeltaTime;
+                // Real frame time, so the wait does not depend on frame rate or pauses.
+                timer += Time.unscaledDeltaTime;
 
                 yield return null;
             }

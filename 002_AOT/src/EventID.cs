@@ -42,8 +42,7 @@ public class EventID
 	{
 		public const string numberEnemiesHorde = "nuEnHo";
 		/// <summary>
-		/// Broadcast twice per horde, first with the current horde number and then with the total
-		/// horde count.
+		/// The total horde count; the current horde number goes under numberCurrentHordes.
 		/// </summary>
 		public const string numberHordes = "nuHo";
 		public const string numberCurrentHordes = "nuCuHo";

@@ -16,6 +16,13 @@ public class HordeGameRules : AGameRules
             return (HordeGameRules)_Instance;
         }
     }
+
+    // The horde game starts with its scene, once the player exists.
+    protected override void Start()
+    {
+        base.Start();
+        StartGame();
+    }
 	#region Custom Methods
 
 	/// <summary>

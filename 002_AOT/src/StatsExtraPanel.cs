@@ -41,9 +41,10 @@ public class StatsExtraPanel : MonoBehaviour
         if( skillData.id == m_statId)
         {
             UpdateLevel((int)skillData.stock);
-            // The button shows only below the indicator count, which is the maximum level.
+            // The button shows only below the indicator count, which is the maximum level, and with
+            // level points left.
             // Example: 5 indicators and level 3 shows it; level 5 hides it.
-            m_button.SetActive(skillData.stock < m_indicatorPanel.transform.childCount && skillData.stock > 0);
+            m_button.SetActive(skillData.stock < m_indicatorPanel.transform.childCount && m_levelCurrencyData.stock > 0);
         }
     }
 

@@ -44,7 +44,7 @@ public class UIItemInventoryButton : UIBehaviour
         m_icon.sprite = itemData.icon;
     }
 
-    private void SelectCharacterOnClick()
+    public void SelectCharacterOnClick()
     {
         gameObject.GetComponentInParent<UIInventorySelection>().ItemSelectedOnClick(m_itemId);
     }

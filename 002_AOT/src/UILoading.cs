@@ -40,9 +40,9 @@ public class UILoading : UIBase
         {
             string points = "";
 
-            count++;
-            // Always appends exactly three dots; count does not vary the output.
-            for (int i = 0; i < 3; i++)
+            // One to three dots, in turn.
+            count = count % 3 + 1;
+            for (int i = 0; i < count; i++)
             {
                 points += ".";
             }

@@ -81,8 +81,8 @@ public class UILose : UIBase
 
     public void SceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
     {
-        // Chooses the UI for the new scene; the tutorial scene matches neither branch.
-        if (scene.name.Equals(MapDataBase.Instance.GetMapSelected().sceneName))
+        // Chooses the UI for the new scene; a restarted tutorial is a game scene too.
+        if (scene.name.Equals(MapDataBase.Instance.GetMapSelected().sceneName) || scene.name.Equals("tutorial01"))
         {
             UIManager.Instance.ReplaceUI(UIType.Ingame);
         }

@@ -2,6 +2,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 public class UIUpdateItemControl : UIBehaviour {
+    // The m_updateId of each UIUpdateItem child.
+    public static class DataTypeWeapon {
+        public const int weight = 0, power = 1, shoothingDistance = 2;
+    }
+
     [SerializeField]
     UIUpdateItem[] m_items;
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IEffect
+{
+    void Init(GameObject go);
+    void Play();
+}

@@ -1,0 +1,4 @@
+public interface IReciveDamage
+{
+    void ReciveDamage(float damage);
+}

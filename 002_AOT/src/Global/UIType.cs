@@ -1,0 +1,20 @@
+public enum UIType
+{
+    MainMenu,
+    PreGame,
+    Config,
+    Ingame,
+    Pause,
+    Revive,
+    Win,
+    Lose,
+    Rate,
+    ExitGame,
+    CoinsEarned,
+    PopupAccept,
+    SelectControl,
+    Loading,
+    GDPR,
+    NoCoins,
+    EnveriomentShop
+}

@@ -1,0 +1,8 @@
+namespace Stats
+{
+    public enum Stat
+    {
+        defense,
+        attackPower
+    }
+}

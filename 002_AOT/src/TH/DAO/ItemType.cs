@@ -1,0 +1,11 @@
+namespace TH.DAO
+{
+    public enum ItemType
+    {
+        weapon,
+        enemyWeapon,
+        granade,
+        ammo,
+        currency
+    }
+}

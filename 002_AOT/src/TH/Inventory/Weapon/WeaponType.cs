@@ -1,0 +1,12 @@
+namespace TH.Inventory.Weapon
+{
+    public enum WeaponType
+    {
+        Handgun,
+        Rifle,
+        Shotgun,
+        SubMachineGun,
+        MachineGun,
+        Melee
+    }
+}
