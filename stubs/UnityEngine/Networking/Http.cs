@@ -22,6 +22,7 @@ namespace UnityEngine.Networking
         // Completes with the status and body, or with networkError set when no answer came (timeout, DNS, refused).
         internal static Task<HttpResult> Get(string url, int timeoutSeconds)
         {
+            if (StandIn.Host.WebRedirect != null) url = StandIn.Host.WebRedirect(url);
             return Task.Run(async () =>
             {
                 HttpResult result = new HttpResult();

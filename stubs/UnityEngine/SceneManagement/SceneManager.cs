@@ -22,6 +22,8 @@ namespace UnityEngine.SceneManagement
         static Scene s_Active = new Scene { name = "", buildIndex = -1 };
         static string s_Pending;
         static AsyncOperation s_Operation;
+        // A load started with LoadSceneAsync takes this long (unscaled) to reach 0.9, as a real load takes time.
+        const float k_AsyncLoadSeconds = 3f;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return s_Active; }
@@ -30,13 +32,14 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             s_Pending = sceneName;
-            return s_Operation = new AsyncOperation { progress = 0.9f };
+            return s_Operation = new AsyncOperation();
         }
 
         // End of frame: the pending load (once its activation is allowed) unloads every root object not kept, then builds the scene.
         internal static void Apply()
         {
-            if (s_Pending == null || (s_Operation != null && !s_Operation.allowSceneActivation)) return;
+            if (s_Operation != null) s_Operation.progress = Mathf.Min(0.9f, s_Operation.progress + 0.9f * Time.unscaledDeltaTime / k_AsyncLoadSeconds);
+            if (s_Pending == null || (s_Operation != null && (s_Operation.progress < 0.9f || !s_Operation.allowSceneActivation))) return;
             string name = s_Pending;
             AsyncOperation op = s_Operation;
             s_Pending = null;
