@@ -209,6 +209,8 @@ public static class Content
         var gun = Item<GunWeapon>(db, id, name, ItemType.weapon, price, weight, isDefault, 1f, "m_power", power, "m_weaponType", type, "m_rate", rate,
             "m_bullet", bullet, "m_ammo", ammoMax - cartridge, "m_ammoMax", ammoMax, "m_ammoCartridge", cartridge, "m_ammoCartridgeMax", cartridge);
         Add<GunEffect>(gun.gameObject, "m_fireEffect", effects[0], "m_reloadEffect", effects[1], "m_emptyEffect", effects[2]);
+        // A thrown grenade ignores its owner gun's collider (Granate.Init).
+        gun.gameObject.AddComponent<BoxCollider>();
     }
 
     // A sound and a particle burst, played together.
@@ -338,6 +340,8 @@ public static class Content
             "m_sfxToogle", Toggle(configPanels[0], "Sfx", config, "ChangeSFXState"), "m_musicToogle", Toggle(configPanels[0], "Music", config, "ChangeMusicState"),
             "m_EasyInput", Button(configPanels[1], "EasySelected"), "m_NormalInput", Button(configPanels[1], "NormalSelected"),
             "m_AcceptConsentButton", Button(configPanels[0], "AcceptConsentButton"), "m_RevokeConsentButton", Button(configPanels[0], "RevokeConsentButton"));
+        // The language button's label, in the current language.
+        Set(Label(configPanels[0], "Language"), "m_id", "global_language_lbl");
 
         Ingame();
         Screen<UIPause>(UIType.Pause);

@@ -76,8 +76,9 @@ public class HordeGameRules : AGameRules
             }
             else
             {
-                StartCoroutine(WaitNextHorde());
+                // The panels show before the countdown's first tick, so its timer hears it.
                 Messenger.Broadcast(EventID.InGameEvent.hordefinished);
+                StartCoroutine(WaitNextHorde());
                 OpenShop();
             }
 

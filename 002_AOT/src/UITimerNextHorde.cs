@@ -9,9 +9,9 @@ public class UITimerNextHorde : UIBehaviour
 	#endregion
 
 	#region INITIALIZATION
-	protected override void Start()
+	protected override void Awake()
 	{
-		base.Start();
+		base.Awake();
 		AddListener();
 	}
 	protected override void OnDestroy()
@@ -24,8 +24,8 @@ public class UITimerNextHorde : UIBehaviour
 	#region LISTENER
 	private void AddListener()
 	{
-		// The listener lives from Start to OnDestroy, so the text keeps updating while the object
-		// is disabled.
+		// The listener lives from Awake (the panel's first showing) to OnDestroy, so the text keeps
+		// updating while the object is disabled.
 		Messenger.AddListener<int>("tifoneho", TimerUpdate);
 	}
 	private void RemoveListener()

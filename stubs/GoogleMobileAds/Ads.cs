@@ -59,10 +59,17 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        // The interstitial made last, for tests.
+        public static InterstitialAd last;
+
         private readonly string m_unitId;
         private bool m_loaded;
 
-        public InterstitialAd(string adUnitId) { m_unitId = adUnitId; }
+        public InterstitialAd(string adUnitId)
+        {
+            m_unitId = adUnitId;
+            last = this;
+        }
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -92,6 +99,9 @@ namespace GoogleMobileAds.Api
         private static RewardBasedVideoAd s_instance;
         private bool m_loaded;
 
+        // Host switches (not the SDK's): whether the network has a video to give, and whether the viewer watches it to the end.
+        public bool fills = true, watchedToEnd = true;
+
         public static RewardBasedVideoAd Instance { get { return s_instance ?? (s_instance = new RewardBasedVideoAd()); } }
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -103,18 +113,18 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            m_loaded = !string.IsNullOrEmpty(adUnitId);
+            m_loaded = fills && !string.IsNullOrEmpty(adUnitId);
             AdLoad.Raise(this, m_loaded, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded() { return m_loaded; }
 
-        // Watched to the end: rewarded, then closed; the video is used up.
+        // Rewarded when watched to the end, then closed; the video is used up.
         public void Show()
         {
             if (!m_loaded) return;
             m_loaded = false;
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+            if (watchedToEnd && OnAdRewarded != null) OnAdRewarded(this, new Reward());
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }

@@ -20,6 +20,7 @@ namespace StandIn
             MobileAds.appId = null;
             RewardBasedVideoAd.Reset();
             BannerView.last = null;
+            InterstitialAd.last = null;
             UnityAds.gdprConsent = null;
         }
     }

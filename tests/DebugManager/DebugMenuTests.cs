@@ -18,7 +18,7 @@ public class DebugMenuTests
     public DebugMenuTests()
     {
         Host.Reset();
-        Host.PrefsFolder = Path.Combine(Path.GetTempPath(), "standin-tests-prefs");
+        Host.PrefsFolder = Path.Combine(Path.GetTempPath(), "standin-tests-prefs-" + System.Environment.ProcessId);
         PlayerPrefs.DeleteAll();
     }
 
