@@ -61,6 +61,12 @@ public class InventoryTests : MenuTest
         Assert.Equal("[SelectButton]", Text(menu, "SelectButton"));
         menu.SelectItemOnClick();
         Assert.Equal("You cannot carry more weight", Text(Object.FindObjectOfType<UINotification>(), "Text"));
+        // One notification at a time per screen, gone after its time.
+        menu.SelectItemOnClick();
+        Host.Frame();
+        Assert.Single(Object.FindObjectsOfType<UINotification>());
+        Host.Run(3.5f, 0.1f);
+        Assert.Null(Object.FindObjectOfType<UINotification>());
         Assert.Null(player.inventory.GetItem(Content.Rifle));
         Assert.False(Data.itemsData.GetData(Content.Rifle).isEquipped);
         Assert.Equal("5", Text(menu, "CurrentWeight"));
