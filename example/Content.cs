@@ -57,7 +57,7 @@ public static class Content
         };
         aidBox = Pickup<AidBoxPickup>("AidBox", "m_percentageToHeal", 0.25f);
         ammoBox = Pickup<AmmoPickup>("AmmoBox");
-        var go = Prefab("Granate");
+        var go = Host.Prefab("Granate");
         granate = Add<Granate>(go, "m_id", Grenades, "m_speed", 8f, "m_shootingDistance", 10f, "m_timeToExplosive", 2f, "m_radiusExplosion", 3f,
             "m_explosionParticle", Effect("Explosion").gameObject, "m_rigidBody", go.AddComponent<Rigidbody>(), "m_colliderBullet", go.AddComponent<BoxCollider>(),
             "m_audioSource", go.AddComponent<AudioSource>(), "m_explosionSound", new[] { Clip("explosion") });
@@ -80,11 +80,6 @@ public static class Content
     #endregion
 
     #region Builders
-    static GameObject Prefab(string name)
-    {
-        return Host.Prefab(name);
-    }
-
     static GameObject Go(string name, GameObject parent, bool active = true, float x = 0f, float z = 0f)
     {
         var go = new GameObject(name);
@@ -133,7 +128,7 @@ public static class Content
 
     static ParticleSystem Effect(string name)
     {
-        return Prefab(name).AddComponent<ParticleSystem>();
+        return Host.Prefab(name).AddComponent<ParticleSystem>();
     }
 
     static void Box(GameObject go, bool trigger = false, float size = 1f)
@@ -144,9 +139,9 @@ public static class Content
         box.center = new Vector3(0f, 1f, 0f);
     }
 
-    static void Db<T>(string field, object records) where T : ScriptableObject
+    static void Db<T>(object records) where T : ScriptableObject
     {
-        Host.RegisterResource("DAO/" + typeof(T).Name, Set(ScriptableObject.CreateInstance<T>(), field, records));
+        Host.RegisterResource("DAO/" + typeof(T).Name, Set(ScriptableObject.CreateInstance<T>(), "m_data", records));
     }
     #endregion
 
@@ -165,27 +160,27 @@ public static class Content
         Item<Item>(items, Grenades, "Grenades", ItemType.granade, 100f, 0f, true, 3f);
         Item<MeleeWeapon>(items, Claws, "Claws", ItemType.enemyWeapon, 0f, 0f, false, 1f, "m_power", 5f, "m_weaponType", WeaponType.Melee, "m_rate", 1f);
         Item<MeleeWeapon>(items, Knife, "Knife", ItemType.enemyWeapon, 0f, 0f, false, 1f, "m_power", 8f, "m_weaponType", WeaponType.Melee, "m_rate", 0.8f);
-        Db<ItemDataBase>("m_items", items);
+        Db<ItemDataBase>(items);
 
         var enemies = new List<EnemyData>();
         Enemy(enemies, 11000, "Joker", 30f, 3f, 1f, 10f, 5f);
         Enemy(enemies, 11001, "Crawler", 20f, 4f, 0f, 8f, 4f);
         Enemy(enemies, 11002, "Scrake", 40f, 2f, 2f, 20f, 10f);
         Enemy(enemies, 11003, "CrawlerBoss", 80f, 2.5f, 2f, 100f, 50f);
-        Db<EnemyDataBase>("m_enemies", enemies);
+        Db<EnemyDataBase>(enemies);
 
         // Skill 2070 holds the enemies' multipliers; the player's skill has levels 0 to 3 (one record each).
         var skills = new List<SkillData>();
         Skill(skills, StatsSkill, 0, false, 1f);
         for (int level = 0; level <= 3; level++) Skill(skills, PowerSkill, level, true, 1f + 0.25f * level);
-        Db<SkillDataBase>("m_skills", skills);
+        Db<SkillDataBase>(skills);
 
         var characters = new List<CharacterData>();
         Hero(characters, 1, 0f, 6f);
         Hero(characters, 2, 1500f, 9f);
-        Db<CharacterDataBase>("m_characters", characters);
+        Db<CharacterDataBase>(characters);
 
-        Db<MapDataBase>("m_maps", new List<MapData>
+        Db<MapDataBase>(new List<MapData>
         {
             new MapData { name = "city", sceneName = Maps[0], mapIcon = s_Icon },
             new MapData { name = "desert", sceneName = Maps[1], mapIcon = s_Icon }
@@ -195,7 +190,7 @@ public static class Content
     static T Item<T>(List<ItemData> db, int id, string name, ItemType type, float price, float weight, bool isDefault, float stock, params object[] fields)
         where T : Item
     {
-        var item = Add<T>(Prefab(name), "m_id", id, "m_stock", stock, "m_isDefault", isDefault, "m_weight", weight);
+        var item = Add<T>(Host.Prefab(name), "m_id", id, "m_stock", stock, "m_isDefault", isDefault, "m_weight", weight);
         db.Add(new ItemData { id = id, name = name, icon = s_Icon, price = price, item = Set(item, fields), itemType = type });
         return item;
     }
@@ -204,7 +199,7 @@ public static class Content
     static void Gun(List<ItemData> db, ActionEffect[] effects, int id, string name, WeaponType type, float price, float weight, bool isDefault,
         float power, float rate, int cartridge, int ammoMax)
     {
-        var bullet = Add<ABullet>(Prefab(name + "Bullet"), "m_id", id + 100, "m_speed", 30f, "m_shootingDistance", 15f);
+        var bullet = Add<ABullet>(Host.Prefab(name + "Bullet"), "m_id", id + 100, "m_speed", 30f, "m_shootingDistance", 15f);
         db.Add(new ItemData { id = id + 100, name = name + " ammo", icon = s_Icon, price = 50f, itemType = ItemType.ammo });
         var gun = Item<GunWeapon>(db, id, name, ItemType.weapon, price, weight, isDefault, 1f, "m_power", power, "m_weaponType", type, "m_rate", rate,
             "m_bullet", bullet, "m_ammo", ammoMax - cartridge, "m_ammoMax", ammoMax, "m_ammoCartridge", cartridge, "m_ammoCartridgeMax", cartridge);
@@ -216,14 +211,14 @@ public static class Content
     // A sound and a particle burst, played together.
     static ActionEffect Fx(string name)
     {
-        var go = Prefab(name + "Effect");
+        var go = Host.Prefab(name + "Effect");
         var sound = Add<AudioEffect>(go, "m_audios", new[] { Clip(name) }, "m_audioSource", go.AddComponent<AudioSource>());
         return Add<ActionEffect>(go, "m_effects", new AEffect[] { sound, Add<ParticleEffect>(go, "m_particleBase", Effect(name + "Particles")) });
     }
 
     static void Enemy(List<EnemyData> db, int id, string name, float hp, float speed, float defense, float coins, float exp)
     {
-        var go = Prefab(name);
+        var go = Host.Prefab(name);
         var enemy = Add<EnemyControl>(go, "m_id", id, "m_speed", speed);
         Set(enemy.charStatus, "m_hpMax", hp);
         Set(enemy.charStat, "m_defense", defense);
@@ -235,13 +230,13 @@ public static class Content
     static void Skill(List<SkillData> db, int id, int level, bool playable, float attack)
     {
         var functions = new List<StatFunction> { new StatFunction { stat = Stat.defense }, new StatFunction { stat = Stat.attackPower, value = attack } };
-        var skill = Add<Skill>(Prefab("Skill" + (id + level)), "m_id", id + level, "m_functions", functions);
+        var skill = Add<Skill>(Host.Prefab("Skill" + (id + level)), "m_id", id + level, "m_functions", functions);
         db.Add(new SkillData { id = id, level = level, playable = playable, skill = skill });
     }
 
     static void Hero(List<CharacterData> db, int id, float price, float weightMax)
     {
-        var go = Prefab("Character" + id);
+        var go = Host.Prefab("Character" + id);
         go.tag = "Player";
         var player = Add<PlayerControl>(go, "m_id", id);
         Set(player.charStatus, "m_hpMax", 200f);
@@ -274,13 +269,13 @@ public static class Content
     {
         var prize = Set(Activator.CreateInstance(typeof(AMission).GetNestedType("Prize", BindingFlags.NonPublic), true),
             "prizeId", Coins, "prizeDescription", "mission_prize_coins", "quantity", coins);
-        return Set(Add<T>(Prefab(name), "m_missionId", id, "m_missionName", name, "m_missionDescription", name + "_desc", "m_stepNumber", steps,
+        return Set(Add<T>(Host.Prefab(name), "m_missionId", id, "m_missionName", name, "m_missionDescription", name + "_desc", "m_stepNumber", steps,
             "m_icon", s_Icon, "m_prize", prize), fields);
     }
 
     static T Pickup<T>(string name, params object[] fields) where T : PickupBase
     {
-        var go = Prefab(name);
+        var go = Host.Prefab(name);
         Box(go, true);
         return Add<T>(go, fields);
     }
@@ -289,7 +284,7 @@ public static class Content
     #region Screens
     static T Screen<T>(UIType type, params object[] fields) where T : UIBase
     {
-        var screen = Add<T>(Prefab(type.ToString()), fields);
+        var screen = Add<T>(Host.Prefab(type.ToString()), fields);
         s_Screens.Add(new UIManager.ScreenPrefab { type = type, prefab = screen });
         return screen;
     }
@@ -312,7 +307,7 @@ public static class Content
 
     static void RegisterScreens()
     {
-        s_Notification = Add<UINotification>(Prefab("Notification"));
+        s_Notification = Add<UINotification>(Host.Prefab("Notification"));
         Set(s_Notification, "m_animator", s_Notification.gameObject.AddComponent<Animator>(), "m_text", Add<StringSetting>(Text(s_Notification.gameObject, "Text").gameObject));
 
         var menu = Screen<UIMainMenu>(UIType.MainMenu).gameObject;
@@ -401,7 +396,7 @@ public static class Content
 
     static void Characters(GameObject panel)
     {
-        var button = Prefab("CharacterButton");
+        var button = Host.Prefab("CharacterButton");
         var entry = Add<UICharacterButton>(button, "m_icon", Add<Image>(Go("Icon", button)), "m_lockIcon", Button(button, "Lock"), "m_selectIcon", Button(button, "Equipped"));
         Add<UICharacterSelection>(panel, "m_buttonBase", entry, "m_content", Add<RectTransform>(Go("Content", panel)), "m_priceText", Text(panel, "Price"),
             "m_selectText", Text(panel, "Selected", "Selected"), "m_buyButton", Button(panel, "BuyButton"), "m_selectButton", Button(panel, "SelectButton"));
@@ -419,7 +414,7 @@ public static class Content
 
     static T Inventory<T>(GameObject panel) where T : UIInventorySelection
     {
-        var button = Prefab("ItemButton");
+        var button = Host.Prefab("ItemButton");
         var entry = Add<UIItemInventoryButton>(button, "m_icon", Add<Image>(Go("Icon", button)), "m_lockIcon", Button(button, "Lock"),
             "m_iconSelected", Button(button, "Equipped"), "m_iconBg", Add<Image>(Go("Bg", button)), "m_selectedIconBg", s_Icon, "m_unselectedIconBg", s_Icon);
         var tabs = Options(panel, "WeaponTab", "DefenseTab", "ExtraTab");
@@ -441,7 +436,7 @@ public static class Content
     // The in-game screen with the children UITutorialEasy finds by path, and the tutorial panel it adds.
     static void Ingame()
     {
-        var tutorial = Prefab("TutorialPanel");
+        var tutorial = Host.Prefab("TutorialPanel");
         var point = Go("PointPanel", tutorial);
         Add<UITutorialEasy>(tutorial, "m_TutorialText", Label(point, "Text"), "m_pointPanel", point.transform,
             "m_MoveAlert", Button(tutorial, "MoveAlert", false).AddComponent<Animator>(), "m_FireAlert", Button(tutorial, "FireAlert", false).AddComponent<Animator>());
@@ -464,7 +459,7 @@ public static class Content
 
         var next = Go("NextHordePanel", go, false);
         var wait = Go("WaitNextHordePanel", next);
-        var indicator = Prefab("IndicatorShop");
+        var indicator = Host.Prefab("IndicatorShop");
         var walker = Add<IndicatorShop>(indicator, "m_particleSystem", indicator.AddComponent<ParticleSystem>(),
             "m_navMeshAgent", indicator.AddComponent<UnityEngine.AI.NavMeshAgent>());
         var timer = Go("TimerPanel", wait);
@@ -508,7 +503,7 @@ public static class Content
 
         var debug = Go("DebugManager", null);
         var options = Go("Options", debug);
-        Add<global::DebugManager.DebugManager>(debug, "m_Extension", Prefab("DebugExtension"), "m_ShowDebugButton", Button(debug, "ShowDebugButton", false),
+        Add<global::DebugManager.DebugManager>(debug, "m_Extension", Host.Prefab("DebugExtension"), "m_ShowDebugButton", Button(debug, "ShowDebugButton", false),
             "m_RuntimeHierarchy", Go("RuntimeHierarchy", debug), "m_RuntimeHierarchyToogle", Add<Toggle>(Go("HierarchyToggle", options)),
             "m_IngameDebugConsole", Go("IngameDebugConsole", debug), "m_IngameDebugConsoleToogle", Add<Toggle>(Go("ConsoleToggle", options)),
             "m_GraphyManager", Go("Graphy", debug).AddComponent<GraphyManager>(), "m_GraphyManagerToogle", Add<Toggle>(Go("GraphyToggle", options)),

@@ -12,6 +12,8 @@ namespace Character
     public class CharControl : MonoBehaviour, IReciveDamage
     {
         [SerializeField]
+        private int m_id;
+        [SerializeField]
         private CharStatus m_charStatus = new CharStatus();
         [SerializeField]
         private CharStat m_charStat = new CharStat();
@@ -20,6 +22,7 @@ namespace Character
         private List<Skill> m_skills = new List<Skill>();
 
         #region Property
+        public int id { get { return m_id; } }
         public CharStatus charStatus { get { return m_charStatus; } }
         public CharStat charStat { get { return m_charStat; } }
         public CharInventory inventory { get { return m_inventory; } }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -25,13 +26,25 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
     [Serializable]
     public class CharacterData : Data { }
 
-    public class DataList<T> where T : Data
+    /// <summary>
+    /// Records saved as JSON under their PlayerPrefs key; the first start creates them.
+    /// </summary>
+    public abstract class DataList<T> where T : Data
     {
         protected List<T> m_data;
+        private string m_key;
+        private string m_updateEvent;
 
-        public DataList(List<T> data)
+        protected DataList(string key, string updateEvent, Func<List<T>> create)
         {
-            m_data = data;
+            m_key = key;
+            m_updateEvent = updateEvent;
+            m_data = PlayerPrefs.HasKey(key) ? JsonConvert.DeserializeObject<List<T>>(PlayerPrefs.GetString(key)) : create();
+        }
+
+        internal void Save()
+        {
+            PlayerPrefs.SetString(m_key, JsonConvert.SerializeObject(m_data));
         }
 
         public T GetData(int id)
@@ -43,42 +56,38 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
         {
             return m_data.FindAll(x => x.isEquipped);
         }
+
+        // Every change of a record broadcasts the list's update event with that record.
+        protected void Change(int id, Action<T> change)
+        {
+            T data = GetData(id);
+            change(data);
+            Messenger.Broadcast(m_updateEvent, data);
+        }
     }
 
-    /// <summary>
-    /// Every change of an item's data broadcasts itemDataUpdate with that data.
-    /// </summary>
     public class ItemsDataList : DataList<ItemData>
     {
-        public ItemsDataList(List<ItemData> data) : base(data) { }
+        public ItemsDataList(Func<List<ItemData>> create) : base("items_data", EventID.UserSetting.itemDataUpdate, create) { }
 
         public void AddStock(int id, float quantity)
         {
-            ItemData data = GetData(id);
-            data.stock += quantity;
-            Messenger.Broadcast(EventID.UserSetting.itemDataUpdate, data);
+            Change(id, x => x.stock += quantity);
         }
 
         public void EquipItem(int id)
         {
-            SetEquipped(id, true);
+            Change(id, x => x.isEquipped = true);
         }
 
         public void UnequipItem(int id)
         {
-            SetEquipped(id, false);
+            Change(id, x => x.isEquipped = false);
         }
 
         public List<ItemData> getItemsEquipped()
         {
             return GetEquipped();
-        }
-
-        private void SetEquipped(int id, bool isEquipped)
-        {
-            ItemData data = GetData(id);
-            data.isEquipped = isEquipped;
-            Messenger.Broadcast(EventID.UserSetting.itemDataUpdate, data);
         }
     }
 
@@ -87,13 +96,11 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
     /// </summary>
     public class SkillsDataList : DataList<SkillData>
     {
-        public SkillsDataList(List<SkillData> data) : base(data) { }
+        public SkillsDataList(Func<List<SkillData>> create) : base("skills_data", EventID.UserSetting.skillDataUpdate, create) { }
 
         public void AddStock(int id, float quantity)
         {
-            SkillData data = GetData(id);
-            data.stock += quantity;
-            Messenger.Broadcast(EventID.UserSetting.skillDataUpdate, data);
+            Change(id, x => x.stock += quantity);
         }
 
         public List<SkillData> GetSkillEquipped()
@@ -104,7 +111,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 
     public class CharactersDataList : DataList<CharacterData>
     {
-        public CharactersDataList(List<CharacterData> data) : base(data) { }
+        public CharactersDataList(Func<List<CharacterData>> create) : base("characters_data", null, create) { }
 
         public CharacterData GetCharacterEquipped()
         {
@@ -127,10 +134,6 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
     #region VARIABLES
     [SerializeField] private float m_startCoins;
     [SerializeField] private float m_startLevelPoints;
-
-    private List<ItemData> m_items;
-    private List<SkillData> m_skills;
-    private List<CharacterData> m_characters;
 
     public ItemsDataList itemsData { get; private set; }
     public SkillsDataList skillsData { get; private set; }
@@ -155,9 +158,9 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
     #region SAVE / LOAD
     public void Save()
     {
-        PlayerPrefs.SetString("items_data", JsonConvert.SerializeObject(m_items));
-        PlayerPrefs.SetString("skills_data", JsonConvert.SerializeObject(m_skills));
-        PlayerPrefs.SetString("characters_data", JsonConvert.SerializeObject(m_characters));
+        itemsData.Save();
+        skillsData.Save();
+        charactersData.Save();
         PlayerPrefs.SetInt("input_type", (int)inputType);
         PlayerPrefs.SetInt("game_difficulty", (int)gameDifficulty);
         PlayerPrefs.SetInt("tutorial_completed", tutorialCompleted ? 1 : 0);
@@ -169,19 +172,9 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 
     private void Load()
     {
-        if (PlayerPrefs.HasKey("items_data"))
-        {
-            m_items = JsonConvert.DeserializeObject<List<ItemData>>(PlayerPrefs.GetString("items_data"));
-            m_skills = JsonConvert.DeserializeObject<List<SkillData>>(PlayerPrefs.GetString("skills_data"));
-            m_characters = JsonConvert.DeserializeObject<List<CharacterData>>(PlayerPrefs.GetString("characters_data"));
-        }
-        else
-        {
-            CreateFirstData();
-        }
-        itemsData = new ItemsDataList(m_items);
-        skillsData = new SkillsDataList(m_skills);
-        charactersData = new CharactersDataList(m_characters);
+        itemsData = new ItemsDataList(FirstItems);
+        skillsData = new SkillsDataList(FirstSkills);
+        charactersData = new CharactersDataList(FirstCharacters);
 
         inputType = (eInputType)PlayerPrefs.GetInt("input_type", (int)eInputType.none);
         gameDifficulty = (GameDifficultyType)PlayerPrefs.GetInt("game_difficulty", 0);
@@ -189,38 +182,43 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
         enemiesKilled = PlayerPrefs.GetInt("number_enemies_killed", 0);
         gameHordeAmount = PlayerPrefs.GetInt("number_games", 0);
     }
+    #endregion
 
+    #region FIRST START
     /// <summary>
-    /// First start: default items (enemy weapons aside) and the first playable character bought
-    /// and equipped, the playable skills at level 0, coins (15000) and level points (15001) at
-    /// their start stock.
+    /// Default items (enemy weapons aside) bought and equipped; coins (15000) and level points
+    /// (15001) at their start stock.
     /// </summary>
-    private void CreateFirstData()
+    private List<ItemData> FirstItems()
     {
-        m_items = new List<ItemData>();
+        List<ItemData> items = new List<ItemData>();
         foreach (TH.DAO.ItemData record in TH.DAO.ItemDataBase.Instance.GetItemsData())
         {
             bool isDefault = record.itemType != TH.DAO.ItemType.enemyWeapon && record.item != null && record.item.isDefault;
             float stock = isDefault ? record.item.stock : 0f;
             if (record.id == 15000)
+            {
                 stock = m_startCoins;
+            }
             else if (record.id == 15001)
+            {
                 stock = m_startLevelPoints;
-            m_items.Add(new ItemData { id = record.id, stock = stock, isBought = isDefault, isEquipped = isDefault });
+            }
+            items.Add(new ItemData { id = record.id, stock = stock, isBought = isDefault, isEquipped = isDefault });
         }
+        return items;
+    }
 
-        m_skills = new List<SkillData>();
-        foreach (TH.DAO.SkillData record in TH.DAO.SkillDataBase.Instance.GetSkillDataPlayable())
-        {
-            m_skills.Add(new SkillData { id = record.id, stock = 0f, isBought = true, isEquipped = true });
-        }
+    // The playable skills at level 0.
+    private List<SkillData> FirstSkills()
+    {
+        return TH.DAO.SkillDataBase.Instance.GetSkillDataPlayable().Select(x => new SkillData { id = x.id, isBought = true, isEquipped = true }).ToList();
+    }
 
-        m_characters = new List<CharacterData>();
-        List<TH.DAO.CharacterData> characters = TH.DAO.CharacterDataBase.Instance.GetCharacterDataPlayable();
-        for (int i = 0; i < characters.Count; i++)
-        {
-            m_characters.Add(new CharacterData { id = characters[i].id, isBought = i == 0, isEquipped = i == 0 });
-        }
+    // The first playable character bought and equipped.
+    private List<CharacterData> FirstCharacters()
+    {
+        return TH.DAO.CharacterDataBase.Instance.GetCharacterDataPlayable().Select((x, i) => new CharacterData { id = x.id, isBought = i == 0, isEquipped = i == 0 }).ToList();
     }
     #endregion
 }

@@ -56,7 +56,7 @@ public abstract class UIBase : UIBehaviour
 
     public int GetIntExtra(string key, int defaultValue)
     {
-        return m_extras != null && m_extras.ContainsKey(key) ? (int)m_extras[key] : defaultValue;
+        return m_extras != null && m_extras.ContainsKey(key) ? GetObjectExtra<int>(key) : defaultValue;
     }
 
     public T GetObjectExtra<T>(string key)

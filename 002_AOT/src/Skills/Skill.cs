@@ -15,7 +15,6 @@ namespace Skills
         [SerializeField]
         private List<StatFunction> m_functions = new List<StatFunction>();
 
-        private CharControl m_owner;
         private bool m_isActive;
 
         #region Property
@@ -23,9 +22,9 @@ namespace Skills
         public bool isActive { get { return m_isActive; } }
         #endregion
 
+        // No effect here depends on who gave the skill.
         public void Init(CharControl owner)
         {
-            m_owner = owner;
         }
 
         /// <summary>

@@ -5,9 +5,8 @@ using Character;
 namespace TH.DAO
 {
     [Serializable]
-    public class CharacterData
+    public class CharacterData : AData
     {
-        public int id;
         public Sprite icon;
         public float price;
         public bool playable;

@@ -1,20 +1,12 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace TH.DAO
 {
-    public class CharacterDataBase : ScriptableObjectSingleton<CharacterDataBase>
+    public class CharacterDataBase : ADataBase<CharacterDataBase, CharacterData>
     {
-        [SerializeField] private List<CharacterData> m_characters = new List<CharacterData>();
-
-        public CharacterData GetDataById(int id)
-        {
-            return m_characters.Find(x => x.id == id);
-        }
-
         public List<CharacterData> GetCharacterDataPlayable()
         {
-            return m_characters.FindAll(x => x.playable);
+            return m_data.FindAll(x => x.playable);
         }
     }
 }

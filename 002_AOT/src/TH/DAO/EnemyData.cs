@@ -4,9 +4,8 @@ using TH.Character.Enemy;
 namespace TH.DAO
 {
     [Serializable]
-    public class EnemyData
+    public class EnemyData : AData
     {
-        public int id;
         public float coins;
         public float experience;
         public EnemyControl enemy;

@@ -1,15 +1,6 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 namespace TH.DAO
 {
-    public class EnemyDataBase : ScriptableObjectSingleton<EnemyDataBase>
+    public class EnemyDataBase : ADataBase<EnemyDataBase, EnemyData>
     {
-        [SerializeField] private List<EnemyData> m_enemies = new List<EnemyData>();
-
-        public EnemyData GetDataById(int id)
-        {
-            return m_enemies.Find(x => x.id == id);
-        }
     }
 }

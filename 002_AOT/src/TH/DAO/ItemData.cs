@@ -5,9 +5,8 @@ using TH.Inventory;
 namespace TH.DAO
 {
     [Serializable]
-    public class ItemData
+    public class ItemData : AData
     {
-        public int id;
         public string name;
         public Sprite icon;
         public float price;

@@ -1,27 +1,18 @@
 using System.Collections.Generic;
-using UnityEngine;
 using TH.Inventory;
 
 namespace TH.DAO
 {
-    public class ItemDataBase : ScriptableObjectSingleton<ItemDataBase>
+    public class ItemDataBase : ADataBase<ItemDataBase, ItemData>
     {
-        [SerializeField] private List<ItemData> m_items = new List<ItemData>();
-
         public List<ItemData> GetItemsData()
         {
-            return m_items;
-        }
-
-        public ItemData GetDataById(int id)
-        {
-            return m_items.Find(x => x.id == id);
+            return m_data;
         }
 
         public Item GetItemById(int id)
         {
-            ItemData data = GetDataById(id);
-            return data != null ? data.item : null;
+            return GetDataById(id).item;
         }
 
         /// <summary>
@@ -29,7 +20,7 @@ namespace TH.DAO
         /// </summary>
         public List<ItemData> GetWeaponDataToPlayer()
         {
-            return m_items.FindAll(x => x.itemType == ItemType.weapon);
+            return m_data.FindAll(x => x.itemType == ItemType.weapon);
         }
     }
 }

@@ -5,15 +5,15 @@ namespace TH.DAO
 {
     public class MapDataBase : ScriptableObjectSingleton<MapDataBase>
     {
-        [SerializeField] private List<MapData> m_maps = new List<MapData>();
+        [SerializeField] private List<MapData> m_data = new List<MapData>();
 
         /// <summary>
         /// The saved map (by scene name), or the first one.
         /// </summary>
         public MapData GetMapSelected()
         {
-            string sceneName = PlayerPrefs.GetString("map_selected", m_maps[0].sceneName);
-            return m_maps.Find(x => x.sceneName == sceneName) ?? m_maps[0];
+            string sceneName = PlayerPrefs.GetString("map_selected", m_data[0].sceneName);
+            return m_data.Find(x => x.sceneName == sceneName) ?? m_data[0];
         }
 
         public void SetMapSelected(MapData map)
@@ -24,12 +24,12 @@ namespace TH.DAO
 
         public MapData GetNextMapData(MapData current)
         {
-            return m_maps[(m_maps.IndexOf(current) + 1) % m_maps.Count];
+            return m_data[(m_data.IndexOf(current) + 1) % m_data.Count];
         }
 
         public MapData GetLastMapData(MapData current)
         {
-            return m_maps[(m_maps.IndexOf(current) - 1 + m_maps.Count) % m_maps.Count];
+            return m_data[(m_data.IndexOf(current) - 1 + m_data.Count) % m_data.Count];
         }
     }
 }

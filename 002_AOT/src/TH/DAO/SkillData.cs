@@ -7,9 +7,8 @@ namespace TH.DAO
     /// One level of a skill; it is looked up by id + level (skill 2070 at level 2 is 2072).
     /// </summary>
     [Serializable]
-    public class SkillData
+    public class SkillData : AData
     {
-        public int id;
         public int level;
         public bool playable;
         public Skill skill;

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace TH.DAO
 {
-    public class SkillDataBase : ScriptableObjectSingleton<SkillDataBase>
+    public class SkillDataBase : ADataBase<SkillDataBase, SkillData>
     {
-        [SerializeField] private List<SkillData> m_skills = new List<SkillData>();
-
-        public SkillData GetDataById(int id)
+        public override SkillData GetDataById(int id)
         {
-            return m_skills.Find(x => x.id + x.level == id);
+            return m_data.Find(x => x.id + x.level == id);
         }
 
         /// <summary>
@@ -17,7 +14,7 @@ namespace TH.DAO
         /// </summary>
         public List<SkillData> GetSkillDataPlayable()
         {
-            return m_skills.FindAll(x => x.playable && x.level == 0);
+            return m_data.FindAll(x => x.playable && x.level == 0);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Character;
 using TH.Inventory.Weapon;
@@ -27,22 +28,10 @@ namespace TH.Inventory
         public AWeapon weaponEquipped { get { return m_weaponEquipped; } }
         public Item granadeEquipped { get { return m_granadeEquipped; } }
         public float weightMax { get { return m_weightMax; } }
-
-        public float currentWeight
-        {
-            get
-            {
-                float weight = 0f;
-                for (int i = 0; i < m_items.Count; i++)
-                {
-                    weight += m_items[i].weight;
-                }
-                return weight;
-            }
-        }
+        public float currentWeight { get { return m_items.Sum(x => x.weight); } }
         #endregion
 
-        protected virtual void Awake()
+        private void Awake()
         {
             m_charControl = GetComponent<CharControl>();
         }
@@ -88,30 +77,12 @@ namespace TH.Inventory
 
         public List<AWeapon> GetWeapons()
         {
-            List<AWeapon> weapons = new List<AWeapon>();
-            for (int i = 0; i < m_items.Count; i++)
-            {
-                AWeapon weapon = m_items[i] as AWeapon;
-                if (weapon != null)
-                {
-                    weapons.Add(weapon);
-                }
-            }
-            return weapons;
+            return m_items.OfType<AWeapon>().ToList();
         }
 
         public Dictionary<WeaponType, List<AWeapon>> GetWeaponByType()
         {
-            Dictionary<WeaponType, List<AWeapon>> result = new Dictionary<WeaponType, List<AWeapon>>();
-            foreach (AWeapon weapon in GetWeapons())
-            {
-                if (!result.ContainsKey(weapon.weaponType))
-                {
-                    result.Add(weapon.weaponType, new List<AWeapon>());
-                }
-                result[weapon.weaponType].Add(weapon);
-            }
-            return result;
+            return GetWeapons().GroupBy(x => x.weaponType).ToDictionary(x => x.Key, x => x.ToList());
         }
         #endregion
 
@@ -122,23 +93,19 @@ namespace TH.Inventory
         public void EquipItem(Item item)
         {
             AWeapon weapon = item as AWeapon;
+            Item current = weapon != null ? m_weaponEquipped : m_granadeEquipped;
+            if (current != null && current != item)
+            {
+                current.Unequip();
+            }
+            item.Equip();
             if (weapon != null)
             {
-                if (m_weaponEquipped != null && m_weaponEquipped != weapon)
-                {
-                    m_weaponEquipped.Unequip();
-                }
                 m_weaponEquipped = weapon;
-                item.Equip();
             }
             else
             {
-                if (m_granadeEquipped != null && m_granadeEquipped != item)
-                {
-                    m_granadeEquipped.Unequip();
-                }
                 m_granadeEquipped = item;
-                item.Equip();
                 Messenger.Broadcast<float>(EventID.WeaponEvent.granadeAvailable, item.stock);
             }
         }

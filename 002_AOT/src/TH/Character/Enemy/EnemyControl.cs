@@ -12,15 +12,11 @@ namespace TH.Character.Enemy
     public class EnemyControl : CharControl
     {
         [SerializeField]
-        private int m_id;
-        [SerializeField]
         private float m_speed = 3f;
 
         private Transform m_target;
         private CharControl m_targetControl;
         private bool m_isCatching;
-
-        public int id { get { return m_id; } }
 
         public void SetTarget(Transform target)
         {

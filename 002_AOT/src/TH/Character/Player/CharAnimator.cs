@@ -19,10 +19,7 @@ namespace TH.Character.Player
         /// </summary>
         public void SetExhibit(bool value)
         {
-            if (m_animator != null)
-            {
-                m_animator.SetBool("exhibit", value);
-            }
+            m_animator.SetBool("exhibit", value);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Character;
 using TH.Inventory.Weapon;
@@ -11,8 +12,6 @@ namespace TH.Character.Player
     public class PlayerControl : CharControl
     {
         [SerializeField]
-        private int m_id;
-        [SerializeField]
         private CharMotor m_charMotor = new CharMotor();
         [SerializeField]
         private CharAnimator m_charAnimator = new CharAnimator();
@@ -20,7 +19,6 @@ namespace TH.Character.Player
         private bool m_isFiring;
 
         #region Property
-        public int id { get { return m_id; } }
         public CharMotor charMotor { get { return m_charMotor; } }
         public CharAnimator charAnimator { get { return m_charAnimator; } }
         #endregion
@@ -93,7 +91,7 @@ namespace TH.Character.Player
         /// </summary>
         private void ChangeWeaponEvent()
         {
-            var weapons = inventory.GetWeapons();
+            List<AWeapon> weapons = inventory.GetWeapons();
             if (weapons.Count > 0)
             {
                 inventory.EquipItem(weapons[(weapons.IndexOf(inventory.weaponEquipped) + 1) % weapons.Count]);

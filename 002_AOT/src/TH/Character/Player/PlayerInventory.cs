@@ -1,3 +1,4 @@
+using System.Linq;
 using TH.Inventory;
 using TH.Inventory.Weapon;
 
@@ -10,13 +11,9 @@ namespace TH.Character.Player
         /// </summary>
         public void AddCartridgeAllWeapom()
         {
-            foreach (AWeapon weapon in GetWeapons())
+            foreach (GunWeapon gun in GetWeapons().OfType<GunWeapon>())
             {
-                GunWeapon gun = weapon as GunWeapon;
-                if (gun != null)
-                {
-                    gun.AddFullAmmo(gun.ammoCartridgeMax);
-                }
+                gun.AddFullAmmo(gun.ammoCartridgeMax);
             }
         }
     }

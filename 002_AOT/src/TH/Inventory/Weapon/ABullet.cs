@@ -1,5 +1,4 @@
 using UnityEngine;
-using Character;
 
 namespace TH.Inventory.Weapon
 {
@@ -57,19 +56,7 @@ namespace TH.Inventory.Weapon
             transform.position += transform.forward * step;
             m_distance += step;
 
-            Collider[] colliders = Physics.OverlapSphere(transform.position, HitRadius);
-            for (int i = 0; i < colliders.Length; i++)
-            {
-                CharControl target = colliders[i].GetComponentInParent<CharControl>();
-                if (m_owner.IsOpponent(target))
-                {
-                    new Damage(m_owner.owner, target, m_owner, null).Execute();
-                    BackToPool();
-                    return;
-                }
-            }
-
-            if (m_distance >= m_shootingDistance)
+            if (m_owner.HitOpponent(transform.position, HitRadius) || m_distance >= m_shootingDistance)
             {
                 BackToPool();
             }

@@ -51,11 +51,21 @@ namespace TH.Inventory.Weapon
         protected abstract void Fire();
 
         /// <summary>
+        /// Hits the first opponent within radius of the position; false when there is none.
         /// Players and enemies are opponents; dead characters are no one's.
         /// </summary>
-        internal bool IsOpponent(CharControl target)
+        internal bool HitOpponent(Vector3 position, float radius)
         {
-            return target != null && !target.isDead && (target is PlayerControl) != (owner is PlayerControl);
+            foreach (Collider collider in Physics.OverlapSphere(position, radius))
+            {
+                CharControl target = collider.GetComponentInParent<CharControl>();
+                if (target != null && !target.isDead && (target is PlayerControl) != (owner is PlayerControl))
+                {
+                    new Damage(owner, target, this, null).Execute();
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

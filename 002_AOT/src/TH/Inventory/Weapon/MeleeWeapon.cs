@@ -1,5 +1,4 @@
 using UnityEngine;
-using Character;
 
 namespace TH.Inventory.Weapon
 {
@@ -15,16 +14,7 @@ namespace TH.Inventory.Weapon
 
         protected override void Fire()
         {
-            Collider[] colliders = Physics.OverlapSphere(owner.transform.position, m_range);
-            for (int i = 0; i < colliders.Length; i++)
-            {
-                CharControl target = colliders[i].GetComponentInParent<CharControl>();
-                if (IsOpponent(target))
-                {
-                    new Damage(owner, target, this, null).Execute();
-                    return;
-                }
-            }
+            HitOpponent(owner.transform.position, m_range);
         }
     }
 }
