@@ -14,10 +14,8 @@ namespace Cinemachine
     public class CinemachineVirtualCamera : MonoBehaviour
     {
         [SerializeField] private Transform m_Follow;
-        [SerializeField] private Transform m_LookAt;
 
         public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
-        public Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
 
         // The pipeline components live on the camera's own object here.
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase

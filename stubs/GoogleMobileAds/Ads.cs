@@ -1,50 +1,32 @@
 // Stand-in for the Google Mobile Ads plugin and its Unity Ads mediation adapter (ad service, not rebuilt): no ads are fetched; an ad with a unit id loads at once.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom = 1, TopRight = 3 }
 
     public class AdSize
     {
         public static readonly AdSize SmartBanner = new AdSize();
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class AdRequest
     {
-        public Dictionary<string, string> Extras { get; private set; }
-
         public class Builder
         {
-            private readonly Dictionary<string, string> m_extras = new Dictionary<string, string>();
+            public Builder AddExtra(string key, string value) { return this; }
 
-            public Builder AddExtra(string key, string value)
-            {
-                m_extras[key] = value;
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest { Extras = new Dictionary<string, string>(m_extras) }; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
     public static class MobileAds
     {
-        public static string appId;
-
-        public static void Initialize(string appId) { MobileAds.appId = appId; }
+        public static void Initialize(string appId) { }
     }
 
     // Raises the load result; every ad loads when its unit id is not empty.
@@ -53,7 +35,7 @@ namespace GoogleMobileAds.Api
         internal static void Raise(object ad, bool loaded, EventHandler<EventArgs> onLoaded, EventHandler<AdFailedToLoadEventArgs> onFailed)
         {
             if (loaded && onLoaded != null) onLoaded(ad, EventArgs.Empty);
-            if (!loaded && onFailed != null) onFailed(ad, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
+            if (!loaded && onFailed != null) onFailed(ad, new AdFailedToLoadEventArgs());
         }
     }
 

@@ -48,13 +48,12 @@ namespace GooglePlayGames
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
         {
-            if (Signed(callback))
+            Report(callback, () =>
             {
                 int old;
                 increments.TryGetValue(achievementID, out old);
                 increments[achievementID] = old + steps;
-                if (callback != null) callback(true);
-            }
+            });
         }
 
         public void ShowLeaderboardUI(string leaderboardId)

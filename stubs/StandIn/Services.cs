@@ -17,7 +17,6 @@ namespace StandIn
             Billing.Reset();
             lock (FirebaseAnalytics.events) FirebaseAnalytics.events.Clear();
             FirebaseRemoteConfig.Reset();
-            MobileAds.appId = null;
             RewardBasedVideoAd.Reset();
             BannerView.last = null;
             InterstitialAd.last = null;

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -29,26 +28,13 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { m_Until = Time.s_Unscaled + time; }
         public override bool keepWaiting { get { return Time.s_Unscaled < m_Until; } }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        // Marks the operation done and raises completed (call on the main thread, e.g. through Engine.Post).
-        internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
+        // Marks the operation done (call on the main thread, e.g. through Engine.Post).
+        internal void Complete() { isDone = true; progress = 1f; }
     }
     public sealed class Coroutine : YieldInstruction
     {
@@ -63,7 +49,7 @@ namespace UnityEngine
 
     internal static class Engine
     {
-        internal class Call { public MonoBehaviour target; public string method; public double at; public float rate; }
+        internal class Call { public MonoBehaviour target; public string method; public double at; }
 
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -170,7 +156,7 @@ namespace UnityEngine
             {
                 if (c.target.destroyed) { invokes.Remove(c); continue; }
                 if (Time.s_Time < c.at) continue;
-                if (c.rate > 0f) c.at += c.rate; else invokes.Remove(c);
+                invokes.Remove(c);
                 Send(c.target, c.method);
             }
             foreach (var b in list) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");

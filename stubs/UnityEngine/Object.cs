@@ -44,13 +44,8 @@ namespace UnityEngine
         {
             return (T)Clone(original, null, false, position, rotation);
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, position, rotation);
-        }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsDead(obj)) Engine.destroys.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t)); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -61,7 +56,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var live = GameObject.all.Where(g => g.activeInHierarchy).ToList();
+            var live = GameObject.Live;
             return live.OfType<T>().Concat(live.SelectMany(g => g.comps.OfType<T>())).ToArray();
         }
 
@@ -169,14 +164,12 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool m_Active = true, keep, asset;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             m_Name = name;
             all.Add(this);
             Attach(new Transform());
         }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -195,14 +188,12 @@ namespace UnityEngine
             m_Active = value;
             if (was != activeInHierarchy) Engine.Activate(this, !was);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                if (GetComponent(r.m_Type) == null) AddComponent(r.m_Type);
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (comps[0].GetType() != typeof(Transform)) return comps[0];
@@ -225,7 +216,6 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (var c in comps) if (c is T) return (T)(object)c; return default(T); }
         public Component GetComponent(Type t) { return comps.FirstOrDefault(t.IsInstanceOfType); }
         public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -246,7 +236,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        static IEnumerable<GameObject> Live { get { return all.Where(g => g.activeInHierarchy).ToList(); } }
+        internal static List<GameObject> Live { get { return all.Where(g => g.activeInHierarchy).ToList(); } }
         public static GameObject Find(string name)
         {
             string[] path = name.TrimStart('/').Split(new[] { '/' }, 2);
@@ -267,9 +257,7 @@ namespace UnityEngine
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
@@ -297,16 +285,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Engine.Stop(routine); }
-        public void StopAllCoroutines() { Engine.StopAll(this); }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Call { target = this, method = methodName, at = Time.s_Time + time }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.invokes.Add(new Engine.Call { target = this, method = methodName, at = Time.s_Time + time, rate = repeatRate });
-        }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(c => c.target == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(c => c.target == this && c.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(c => c.target == this && c.method == methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object

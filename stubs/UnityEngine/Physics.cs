@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector3 extents { get { return size * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p) { return SqrDistance(p) == 0f; }
         public bool Intersects(Bounds b)
         {
             return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
@@ -33,11 +32,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Collider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collider : Component
@@ -48,7 +43,6 @@ namespace UnityEngine
         // A plain collider is a box of the object's scale around its position.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Abs(transform.lossyScale)); } }
         internal static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
     }
 
     public class BoxCollider : Collider
@@ -58,23 +52,13 @@ namespace UnityEngine
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, size))); } }
     }
 
-    // Moves by its velocity each frame; forces change the velocity; no gravity.
+    // Moves by its velocity each frame; an impulse changes the velocity by force / mass; no gravity.
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (mode == ForceMode.Impulse) velocity += force / mass;
-            else if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-            else velocity += force / mass * Time.fixedDeltaTime;
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
     }
 
     public static class Physics
@@ -85,7 +69,7 @@ namespace UnityEngine
 
         static List<Collider> Live(int layerMask)
         {
-            return GameObject.all.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
+            return GameObject.Live.Where(g => (layerMask & (1 << g.layer)) != 0)
                 .SelectMany(g => g.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
         }
         static (Collider, Collider) Pair(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
@@ -108,42 +92,26 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
-                int axis = 0;
                 for (int i = 0; i < 3 && near <= far; i++)
                 {
                     float o = ray.origin[i], d = ray.direction[i];
                     if (Mathf.Abs(d) < 1E-9f) { if (o < b.min[i] || o > b.max[i]) far = float.NegativeInfinity; continue; }
                     float t1 = (b.min[i] - o) / d, t2 = (b.max[i] - o) / d;
                     if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                    if (t1 > near) { near = t1; axis = i; }
+                    if (t1 > near) near = t1;
                     if (t2 < far) far = t2;
                 }
                 if (near > far || near < 0f || near > maxDistance || (hit && near >= hitInfo.distance)) continue;
-                var n = Vector3.zero;
-                n[axis] = -Mathf.Sign(ray.direction[axis]);
-                hitInfo = new RaycastHit { point = ray.GetPoint(near), normal = n, distance = near, collider = c };
+                hitInfo = new RaycastHit { point = ray.GetPoint(near), distance = near };
                 hit = true;
             }
             return hit;
-        }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h, maxDistance, layerMask);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), maxDistance, layerMask);
         }
 
         // Moves bodies, then sends OnTriggerEnter/OnTriggerExit for pairs (one of them a trigger) that began or stopped overlapping.
         internal static void Step()
         {
-            foreach (var rb in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Rigidbody>()).ToList())
+            foreach (var rb in GameObject.Live.SelectMany(g => g.comps.OfType<Rigidbody>()).ToList())
                 if (!rb.isKinematic) rb.transform.position += rb.velocity * Time.deltaTime;
             var cols = Live(AllLayers);
             var now = new HashSet<(Collider, Collider)>();
@@ -183,7 +151,7 @@ namespace UnityEngine
         {
             get
             {
-                var cams = GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Camera>()).Where(c => c.enabled).ToList();
+                var cams = GameObject.Live.SelectMany(g => g.comps.OfType<Camera>()).Where(c => c.enabled).ToList();
                 return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
             }
         }

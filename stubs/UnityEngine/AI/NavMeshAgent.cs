@@ -15,14 +15,6 @@ namespace UnityEngine.AI
             set { m_destination = value; m_hasPath = true; }
         }
 
-        public float remainingDistance { get { return m_hasPath ? Vector3.Distance(transform.position, m_destination) : 0f; } }
-
-        public bool SetDestination(Vector3 target)
-        {
-            destination = target;
-            return true;
-        }
-
         private void Update()
         {
             if (!m_hasPath || isStopped) return;

@@ -55,15 +55,7 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { m_floats[name] = value; }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetBool(string name, bool value) { m_floats[name] = value ? 1f : 0f; }
-
-        public bool GetBool(string name) { return GetFloat(name) != 0f; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject

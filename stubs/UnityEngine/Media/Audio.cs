@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool mute;
 
         [NonSerialized] private float m_left;
@@ -28,8 +27,6 @@ namespace UnityEngine
         public bool isPlaying { get { return !m_paused && (m_left > 0f || m_oneShots.Count > 0); } }
 
         public void Play() { m_paused = false; m_left = clip != null ? clip.length : 0f; }
-
-        public void Stop() { m_paused = false; m_left = 0f; }
 
         public void Pause() { m_paused = true; }
 

@@ -11,30 +11,15 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public bool enableInstancing;
         private Properties m_properties = new Properties();
 
-        private Material() { }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            enableInstancing = source.enableInstancing;
-            m_properties = source.m_properties.Copy();
-        }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return m_properties.Get<Texture>("_MainTex"); } set { m_properties.Set("_MainTex", value); } }
 
-        public void SetColor(string name, Color value) { m_properties.Set(name, value); }
         public void SetVector(string name, Vector4 value) { m_properties.Set(name, value); }
-        public void SetFloat(string name, float value) { m_properties.Set(name, value); }
-        public Color GetColor(string name) { return m_properties.Get<Color>(name); }
         public Vector4 GetVector(string name) { return m_properties.Get<Vector4>(name); }
-        public float GetFloat(string name) { return m_properties.Get<float>(name); }
     }
 
     public sealed class MaterialPropertyBlock
@@ -42,11 +27,7 @@ namespace UnityEngine
         internal Properties properties = new Properties();
 
         public void SetColor(string name, Color value) { properties.Set(name, value); }
-        public void SetVector(string name, Vector4 value) { properties.Set(name, value); }
-        public void SetFloat(string name, float value) { properties.Set(name, value); }
         public Color GetColor(string name) { return properties.Get<Color>(name); }
-        public Vector4 GetVector(string name) { return properties.Get<Vector4>(name); }
-        public float GetFloat(string name) { return properties.Get<float>(name); }
     }
 
     // Shader property values by name (lists, so Instantiate copies them).
@@ -74,27 +55,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         [SerializeField] private Material m_material;
-        [NonSerialized] private bool m_ownMaterial;
         [NonSerialized] private Properties m_block;
 
-        public Material sharedMaterial { get { return m_material; } set { m_material = value; m_ownMaterial = false; } }
-
-        // As Unity: reading .material gives this renderer its own copy of the shared material.
-        public Material material
-        {
-            get
-            {
-                if (!m_ownMaterial && m_material != null)
-                {
-                    m_material = new Material(m_material) { name = m_material.name + " (Instance)" };
-                    m_ownMaterial = true;
-                }
-                return m_material;
-            }
-            set { m_material = value; m_ownMaterial = true; }
-        }
+        public Material sharedMaterial { get { return m_material; } set { m_material = value; } }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties) { m_block = properties.properties.Copy(); }
         public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.properties = m_block != null ? m_block.Copy() : new Properties(); }
@@ -105,7 +69,6 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Texture : Object
@@ -135,13 +98,12 @@ namespace UnityEngine
         }
     }
 
-    public enum SpriteMeshType { FullRect, Tight }
+    public enum SpriteMeshType { Tight = 1 }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         // x = left, y = bottom, z = right, w = top, in pixels.
         public Vector4 border { get; private set; }
 
@@ -152,7 +114,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, border = border };
+            return new Sprite { texture = texture, rect = rect, border = border };
         }
     }
 

@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
     {
         public long code;
         public byte[] body = new byte[0];
-        public string reason;
         public string networkError;
     }
 
@@ -33,7 +32,6 @@ namespace UnityEngine.Networking
                         using (HttpResponseMessage response = await s_client.GetAsync(url, cts.Token))
                         {
                             result.code = (long)response.StatusCode;
-                            result.reason = response.ReasonPhrase;
                             result.body = await response.Content.ReadAsByteArrayAsync(cts.Token);
                         }
                     }

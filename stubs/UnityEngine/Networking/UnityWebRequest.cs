@@ -10,19 +10,14 @@ namespace UnityEngine.Networking
         public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
         public string url { get; private set; }
         // Seconds; 0 uses the stand-in's short default.
         public int timeout { get; set; }
-        public bool isDone { get; private set; }
         public long responseCode { get; private set; }
-        public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
         public DownloadHandler downloadHandler { get; private set; }
@@ -31,7 +26,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
             // The answer arrives on a pool thread; it is applied on the main loop, as Unity does.
             Http.Get(url, timeout).ContinueWith(t => Engine.Post(() =>
             {
@@ -39,8 +34,6 @@ namespace UnityEngine.Networking
                 responseCode = r.code;
                 downloadHandler.data = r.body;
                 isNetworkError = r.networkError != null;
-                error = r.networkError ?? (r.code >= 400 ? "HTTP/1.1 " + r.code + " " + r.reason : null);
-                isDone = true;
                 operation.Complete();
             }));
             return operation;

@@ -11,25 +11,12 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Http.Get(url, 0).ContinueWith(t => Engine.Post(() => m_result = t.Result));
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return m_result != null; } }
         public override bool keepWaiting { get { return m_result == null; } }
         public byte[] bytes { get { return isDone ? m_result.body : new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
-        public string error
-        {
-            get
-            {
-                HttpResult r = m_result;
-                if (r == null) return null;
-                return r.networkError ?? (r.code >= 400 ? r.code + " " + r.reason : null);
-            }
-        }
 
         // A new texture sized from the PNG header (IHDR) of the bytes; null when they are not a PNG.
         public Texture2D texture

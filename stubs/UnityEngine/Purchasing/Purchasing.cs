@@ -5,22 +5,20 @@ using StandIn;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable = 0 }
     public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum InitializationFailureReason { NoProductsAvailable = 1 }
+    public enum PurchaseFailureReason { ProductUnavailable = 2, PaymentDeclined = 5 }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
     }
 
     public class Product
@@ -28,7 +26,6 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition, ProductMetadata metadata) { this.definition = definition; this.metadata = metadata; }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get { return true; } }
     }
 
     public class ProductCollection
@@ -50,7 +47,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -75,7 +71,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -90,7 +86,7 @@ namespace UnityEngine.Purchasing
                 return;
             }
             Product[] products = builder.products
-                .Select(d => new Product(d, new ProductMetadata { localizedPriceString = Billing.PriceOf(d.id), localizedTitle = "" }))
+                .Select(d => new Product(d, new ProductMetadata { localizedPriceString = Billing.PriceOf(d.id) }))
                 .ToArray();
             listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new Extensions());
         }
@@ -103,11 +99,10 @@ namespace UnityEngine.Purchasing
 
             public StoreController(IStoreListener listener, ProductCollection products) { m_listener = listener; this.products = products; }
             public ProductCollection products { get; }
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(string productId)
             {
-                if (product == null || !products.all.Contains(product))
+                Product product = products.WithID(productId);
+                if (product == null)
                     m_listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
                 else if (!Billing.Pays)
                     m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);

@@ -6,20 +6,17 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
     {
         internal static readonly List<KeyValuePair<string, Action>> builders = new List<KeyValuePair<string, Action>>();
-        static Scene s_Active = new Scene { name = "", buildIndex = -1 };
+        static Scene s_Active = new Scene { name = "" };
         static string s_Pending;
         static AsyncOperation s_Operation;
         // A load started with LoadSceneAsync takes this long (unscaled) to reach 0.9, as a real load takes time.
@@ -28,7 +25,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return s_Active; }
         public static void LoadScene(string sceneName) { s_Pending = sceneName; s_Operation = null; }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(builders[sceneBuildIndex].Key); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             s_Pending = sceneName;
@@ -47,7 +43,7 @@ namespace UnityEngine.SceneManagement
             foreach (var g in GameObject.all.ToList())
                 if (!g.destroyed && g.transform.m_Parent == null && !g.keep && !g.asset) Engine.DestroyNow(g);
             int index = builders.FindIndex(b => b.Key == name);
-            s_Active = new Scene { name = name, buildIndex = index };
+            s_Active = new Scene { name = name };
             if (index >= 0) Engine.Build(builders[index].Value);
             if (op != null) op.Complete();
             sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
@@ -58,7 +54,7 @@ namespace UnityEngine.SceneManagement
             builders.Clear();
             s_Pending = null;
             s_Operation = null;
-            s_Active = new Scene { name = "", buildIndex = -1 };
+            s_Active = new Scene { name = "" };
             sceneLoaded = null;
         }
     }

@@ -29,8 +29,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        string userName { get; }
-        string id { get; }
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
@@ -47,8 +45,6 @@ namespace UnityEngine.SocialPlatforms
     // The local player: Authenticate succeeds; every report needs it first, as on a real platform.
     public class LocalUser : ILocalUser
     {
-        public string userName { get { return "Local player"; } }
-        public string id { get { return "0"; } }
         public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
@@ -69,23 +65,21 @@ namespace UnityEngine.SocialPlatforms
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (Signed(callback))
+            Report(callback, () =>
             {
                 long best;
                 if (!scores.TryGetValue(board, out best) || score > best) scores[board] = score;
-                if (callback != null) callback(true);
-            }
+            });
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (Signed(callback))
+            Report(callback, () =>
             {
                 double old;
                 achievements.TryGetValue(achievementID, out old);
                 achievements[achievementID] = Math.Max(old, Math.Min(progress, 100.0));
-                if (callback != null) callback(true);
-            }
+            });
         }
 
         public void ShowLeaderboardUI() { Debug.Log("Leaderboards: " + string.Join(", ", scores.Select(s => s.Key + " = " + s.Value))); }
@@ -95,12 +89,13 @@ namespace UnityEngine.SocialPlatforms
             Debug.Log("Achievements: " + string.Join(", ", achievements.Select(a => a.Key + " = " + a.Value + "%")));
         }
 
-        protected bool Signed(Action<bool> callback)
+        // Signed in: keeps the report and answers true; else answers false.
+        protected void Report(Action<bool> callback, Action keep)
         {
-            if (m_user.authenticated) return true;
-            Debug.Log("Social: authenticate before reporting");
-            if (callback != null) callback(false);
-            return false;
+            bool signed = m_user.authenticated;
+            if (signed) keep();
+            else Debug.Log("Social: authenticate before reporting");
+            if (callback != null) callback(signed);
         }
     }
 }
