@@ -87,7 +87,8 @@ public class CrossPromotionManager : Singleton<CrossPromotionManager>
             Promotion promotionAvailable = null;
             while (true)
             {
-                Promotion[] promotions = m_promotions.promotions.Where(x => x.icon != null).ToArray();
+                // Until the remote list has been read (the fetch may end after the menu opens), none is ready.
+                Promotion[] promotions = m_promotions == null ? new Promotion[0] : m_promotions.promotions.Where(x => x.icon != null).ToArray();
                 if (promotions.Length > 0)
                 {
                     promotionAvailable = promotions[UnityEngine.Random.Range(0, promotions.Length)];

@@ -22,7 +22,7 @@ public abstract class GameTest
         var real = System.Diagnostics.Stopwatch.StartNew();
         for (float t = 0f; !done(); t += dt)
         {
-            if (t > maxSeconds && real.ElapsedMilliseconds > 10000) throw new TimeoutException("condition not reached in " + maxSeconds + " s");
+            if (t > maxSeconds && real.ElapsedMilliseconds > 10000) throw new TimeoutException("condition not reached in " + maxSeconds + " s; errors: " + string.Join(" | ", Host.Errors));
             Host.Frame(dt);
             Thread.Sleep(1);
         }
