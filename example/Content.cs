@@ -347,9 +347,8 @@ public static class Content
         Results<UILose>(UIType.Lose);
         Screen<UIRatePopup>(UIType.Rate);
         Screen<UIExitGamePopup>(UIType.ExitGame);
-        Screen<UICoinsEarned>(UIType.CoinsEarned);
-        var accept = Screen<UIAcceptGeneric>(UIType.PopupAccept);
-        Set(accept, "m_TitleText", Label(accept.gameObject, "Title"), "m_DescriptionText", Label(accept.gameObject, "Description"));
+        foreach (UIAcceptGeneric accept in new UIAcceptGeneric[] { Screen<UICoinsEarned>(UIType.CoinsEarned), Screen<UIAcceptGeneric>(UIType.PopupAccept) })
+            Set(accept, "m_TitleText", Label(accept.gameObject, "Title"), "m_DescriptionText", Label(accept.gameObject, "Description"));
         var select = Screen<UISelectControl>(UIType.SelectControl);
         Set(select, "m_EasyInput", Button(select.gameObject, "EasySelected"), "m_NormalInput", Button(select.gameObject, "NormalSelected"));
         var loading = Screen<UILoading>(UIType.Loading);
@@ -452,7 +451,7 @@ public static class Content
             Controls(go, "InputNormal", eInputType.Normal, "JoystickTurnFire", "JoystickGrenate", "JoystickMovement")
         };
 
-        var panel = Go("IngamePanel", go, false);
+        var panel = Go("IngamePanel", go);
         Add<UIIngamePanel>(panel, "m_playerCaughtIndicator", Button(panel, "PlayerCaught"));
         var info = Go("HordeInfoPanel", panel);
         Add<GranateQuantity>(info, "m_granateQuantityText", Text(info, "Grenades"));

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UICoinsEarned : UIBase 
+public class UICoinsEarned : UIAcceptGeneric
 {
 	public void AcceptButtonOnClick()
 	{		

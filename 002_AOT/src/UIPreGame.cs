@@ -16,6 +16,9 @@ public class UIPreGame : UIBase
     public override void OnFocus()
     {
         base.OnFocus();
+        // Focus comes back each time a screen stacked over this one closes, so the handler is
+        // removed first and never added twice.
+        SceneManager.sceneLoaded -= SceneLoaded;
         SceneManager.sceneLoaded += SceneLoaded;
 
         // Reopening with the default panel keeps whichever panel the user left open; a non-default

@@ -596,7 +596,9 @@ public class UITutorialEasy : UIBase
                 else
                 if (m_CurrentStep == 1)
                 {
-                    // Reloads the selected map's scene, now outside the tutorial.
+                    // Reloads the selected map's scene, now outside the tutorial, and replaces the
+                    // in-game screen once it is loaded.
+                    UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneLoaded;
                     UnityEngine.SceneManagement.SceneManager.LoadScene(ScriptableObjectSingleton<TH.DAO.MapDataBase>.Instance.GetMapSelected().sceneName);
                 }
                 
@@ -604,6 +606,12 @@ public class UITutorialEasy : UIBase
             }
             default: break;
         }
+    }
+
+    private void SceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode loadSceneMode)
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= SceneLoaded;
+        UIManager.Instance.ReplaceUI(UIType.Ingame);
     }
 
     private void UpdateText(string id)

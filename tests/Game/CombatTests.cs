@@ -101,7 +101,7 @@ public class CombatTests : GameTest
         Assert.Equal(new[] { player.charStatus.hpMax, player.charStatus.hpMax }, revived);
         Assert.Equal(850f, PlayerDataManager.Instance.itemsData.GetData(Content.Coins).stock);
         Host.Frame();
-        Assert.NotNull(Screen<UIIngame>());
+        Assert.NotNull(Text(Screen<UIIngame>(), "Grenades"));
 
         RunUntil(() => Screen<UIRevive>() != null, 30f, 0.1f);
         Host.Run(9.5f, 0.1f);
@@ -110,6 +110,20 @@ public class CombatTests : GameTest
         Host.Run(0.6f, 0.1f);
         Assert.NotNull(Screen<UILose>());
         Assert.True(mission == null && MissionsManager.Instance.currentMission == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void CaughtMarkStaysWhileAnotherEnemyStillHoldsThePlayer()
+    {
+        var rules = Play();
+        RunUntil(() => rules.enemiesInstances.Count == 2, 10f, 0.1f);
+        rules.enemiesInstances.ForEach(e => e.transform.position = rules.player.transform.position);
+        Host.Frame();
+        Assert.NotNull(Text(Screen<UIIngame>(), "PlayerCaught"));
+        rules.enemiesInstances[0].ReciveDamage(rules.enemiesInstances[0].charStatus.hp);
+        Host.Run(0.5f, 0.1f);
+        Assert.NotNull(Text(Screen<UIIngame>(), "PlayerCaught"));
         Assert.Empty(Host.Errors);
     }
 

@@ -102,6 +102,26 @@ public class CoreTests : GameTest
     }
 
     [Fact]
+    public void PreGameFocusedAgainUnderAClosedPopupReplacesTheScreensOnceAfterALoad()
+    {
+        BootToMenu().HordeGameButtonOnClick();
+        Host.Frame();
+        Screen<UIPreGame>().ConfigButtonOnClick();
+        Screen<UIConfig>().OnCancel();
+        Host.Frame();
+        Screen<UIPreGame>().PlayButtonOnClick();
+        Screen<UISelectControl>().ActiveInputEasy();
+        Screen<UISelectControl>().Accept();
+        RunUntil(() => Screen<UIIngame>() != null);
+        Screen<UIIngame>().OnCancel();
+        Screen<UIPause>().MainMenuButtonOnClick();
+        RunUntil(() => Screen<UIMainMenu>() != null);
+        Host.Run(1f, 0.1f);
+        Assert.Single(Object.FindObjectsOfType<UIBase>());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void PauseFreezesGameAndContinueOrEscapeRestores()
     {
         BootToMenu();

@@ -171,6 +171,8 @@ public class RulesTests : GameTest
         next();
         Host.Run(1f, 0.1f);
         Assert.Equal("map01", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        // The map's own in-game screen: a new one, with no tutorial and the pause button shown.
+        Assert.True(ui == null && Object.FindObjectOfType<UITutorialEasy>() == null && Text(Screen<UIIngame>(), "PauseButton") != null);
         Assert.Empty(Host.Errors);
     }
 

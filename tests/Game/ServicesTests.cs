@@ -144,6 +144,7 @@ public class ServicesTests : GameTest, IDisposable
         Assert.Equal(start + 200f, coins.stock);
         Assert.Contains("\"stock\":" + (start + 200f).ToString("0.0"), PlayerPrefs.GetString("items_data"));
         Assert.True(Screen<UINoCoins>() == null && Screen<UICoinsEarned>() != null);
+        Assert.Equal("Coins earned|You earned 200 coins!", Text(Screen<UICoinsEarned>(), "Title") + "|" + Text(Screen<UICoinsEarned>(), "Description"));
 
         Screen<UICoinsEarned>().AcceptButtonOnClick();
         RewardBasedVideoAd.Instance.watchedToEnd = false;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Character;
 using TH.Inventory.Weapon;
@@ -68,7 +69,11 @@ namespace TH.Character.Enemy
             if (m_isCatching != isCatching)
             {
                 m_isCatching = isCatching;
-                Messenger.Broadcast<Transform>(EventID.EnemyEvent.playerCaught, isCatching ? transform : null);
+                // Null goes out only when no other enemy still holds the target.
+                if (isCatching || !FindObjectsOfType<EnemyControl>().Any(x => x.m_isCatching))
+                {
+                    Messenger.Broadcast<Transform>(EventID.EnemyEvent.playerCaught, isCatching ? transform : null);
+                }
             }
         }
     }
