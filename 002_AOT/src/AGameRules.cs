@@ -188,6 +188,11 @@ public abstract class AGameRules : Singleton<AGameRules>
         OnCancelEvent();
     }
 
+    public virtual void LoseGame()
+    {
+        OnLoseEvent();
+    }
+
     public virtual void PauseGame()
     {
         m_GamePaused = true;

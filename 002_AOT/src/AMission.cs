@@ -59,6 +59,7 @@ public class AMission : MonoBehaviour
     public virtual void GivePrizes()
     {
         Singleton<PlayerDataManager>.Instance.itemsData.AddStock(m_prize.prizeId, m_prize.quantity);
+        Singleton<PlayerDataManager>.Instance.Save();
     }
 
     public virtual bool CheckConditionAvailable()

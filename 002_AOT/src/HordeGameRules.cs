@@ -139,14 +139,15 @@ public class HordeGameRules : AGameRules
     }
 
     /// <summary>
-    /// Spawns a random remaining enemy type whenever kills are below the total and at most
-    /// enemyMaxAtOnce enemies are alive, and stops once every type's quantity is used up.
+    /// Spawns a random remaining enemy type whenever kills are below the total and fewer than
+    /// enemyMaxAtOnce enemies are alive, so at most enemyMaxAtOnce are alive at once, and stops
+    /// once every type's quantity is used up.
     /// </summary>
     protected IEnumerator SpawnHordeRutime( HordeSetting horde )
     {
         while (true)
         {
-            if (hordeData.enemiesKilled != horde.numberEnemies && enemiesInGame <= horde.enemyMaxAtOnce)
+            if (hordeData.enemiesKilled != horde.numberEnemies && enemiesInGame < horde.enemyMaxAtOnce)
             {
                 // numberEnemyTypes must not exceed the list's current count, which shrinks as
                 // types run out.

@@ -125,7 +125,7 @@ public class TutorialGameRules : AGameRules
                 yield return null;
             else
             {
-                if (hordeData.enemiesKilled != horde.numberEnemies && enemiesInGame <= horde.enemyMaxAtOnce)
+                if (hordeData.enemiesKilled != horde.numberEnemies && enemiesInGame < horde.enemyMaxAtOnce)
                 {
                     //create random enemy
                     int index = UnityEngine.Random.Range(0, horde.numberEnemyTypes);

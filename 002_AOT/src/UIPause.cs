@@ -26,7 +26,7 @@ public class UIPause : UIBase
 
     public void MainMenuButtonOnClick()
     {
-        Messenger.Broadcast("canGa");
+        AGameRules.Instance.CancelGame();
         SoundManager.Instance.PlayMusicMenu();
         SceneManager.LoadScene("2_Home");//Escena Menu Principal
         // Reset after the load call, so the new scene runs at normal speed.

@@ -68,7 +68,7 @@ public class UIRevive : UIBase {
 
     void GameOverEvent() {
         m_pauseTimer = true;
-        Messenger.Broadcast("lo");
+        AGameRules.Instance.LoseGame();
         UIManager.Instance.ReplaceUI(UIType.Lose, null);
     }
 

@@ -13,6 +13,8 @@ public class RulesTests : GameTest
 {
     static float Coins { get { return PlayerDataManager.Instance.itemsData.GetData(Content.Coins).stock; } }
 
+    static float SavedCoins { get { return JsonConvert.DeserializeObject<List<PlayerDataManager.ItemData>>(PlayerPrefs.GetString("items_data")).Find(d => d.id == Content.Coins).stock; } }
+
     // The coins a mission pays, as its prize text shows them ("100 coins").
     static int Prize(AMission mission)
     {
@@ -37,8 +39,8 @@ public class RulesTests : GameTest
         // The content's coins stay whole at x1.5: a fractional multiplier shows the truncation; a second horde of 8 shows the cap.
         rules.gameStatistics.coinsMultiplier = 1.3f;
         rules.gameSetting.GetHorde(1).enemiesInHordes.ForEach(e => e.quantity = 4);
-        int max = rules.hordeSetting.enemyMaxAtOnce + 1, kills = 0, coins = 0, most = 0, prizes = 0;
-        float exp = 0f;
+        int max = rules.hordeSetting.enemyMaxAtOnce, kills = 0, coins = 0, most = 0, prizes = 0;
+        float exp = 0f, held = 0f;
         var seen = new HashSet<EnemyControl>();
         RunUntil(() =>
         {
@@ -50,7 +52,9 @@ public class RulesTests : GameTest
             }
             most = Mathf.Max(most, rules.enemiesInstances.Count);
             Assert.InRange(rules.enemiesInstances.Count, 0, max);
-            if (rules.enemiesInstances.Count == max || (rules.enemiesInstances.Count > 0 && rules.hordeSetting.numberEnemyTypes == 0))
+            // A full field is kept for more than one spawn interval, so a spawn over the cap would be seen.
+            held = rules.enemiesInstances.Count == max ? held + 0.05f : 0f;
+            if (held > 1.5f || (rules.enemiesInstances.Count > 0 && rules.hordeSetting.numberEnemyTypes == 0))
             {
                 var data = EnemyDataBase.Instance.GetDataById(rules.enemiesInstances[0].id);
                 prizes += Kill(rules);
@@ -99,7 +103,7 @@ public class RulesTests : GameTest
             return rules.currentHorde == 2;
         }, 7f, 0.05f);
         Assert.Equal(new[] { "05", "04", "03", "02", "01", "00" }, ticks);
-        Assert.Equal(paid, JsonConvert.DeserializeObject<List<PlayerDataManager.ItemData>>(PlayerPrefs.GetString("items_data")).Find(d => d.id == Content.Coins).stock);
+        Assert.Equal(paid, SavedCoins);
         Assert.Equal(1, PlayerPrefs.GetInt("number_games"));
         Host.Run(1f, 0.1f);
         Assert.True(Text(game, "Timer") == null && Text(game, "Grenades") != null);
@@ -114,6 +118,28 @@ public class RulesTests : GameTest
         Assert.Null(MissionsManager.Instance.currentMission);
         Host.Frame();
         Assert.True(mission == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void LostGamePaysAndSavesTheHordesCoinsAndACancelledGameSavesItsCount()
+    {
+        var rules = Play();
+        RunUntil(() => rules.enemiesInstances.Count > 0, 5f, 0.1f);
+        Kill(rules);
+        int coins = rules.hordeData.coins;
+        rules.player.ReciveDamage(rules.player.charStatus.hp);
+        RunUntil(() => Screen<UILose>() != null, 15f, 0.1f);
+        Assert.True(coins > 0 && Coins == 1000f + coins && SavedCoins == Coins);
+        Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("number_games"), PlayerPrefs.GetInt("number_enemies_killed") });
+
+        Screen<UILose>().RestartGameOnClick();
+        RunUntil(() => Screen<UIIngame>() != null && AGameRules.Instance != rules && AGameRules.Instance.player != null);
+        Host.SetKey(KeyCode.Escape, true);
+        Host.Frame();
+        Host.SetKey(KeyCode.Escape, false);
+        Screen<UIPause>().MainMenuButtonOnClick();
+        Assert.Equal(2, PlayerPrefs.GetInt("number_games"));
         Assert.Empty(Host.Errors);
     }
 
@@ -195,6 +221,7 @@ public class RulesTests : GameTest
         Assert.Equal(Enumerable.Range(1, (int)mission.stepNumber).Select(i => (float)i), steps);
         // Both goals (3 and 5 kills) end a horde, whose coins are paid too.
         Assert.Equal(1000f + rules.gameData.coins + Prize(mission), Coins);
+        Assert.Equal(Coins, SavedCoins);
         Assert.Null(MissionsManager.Instance.currentMission);
         Host.Run(4.9f, 0.1f);
         Assert.Null(MissionsManager.Instance.currentMission);
