@@ -99,14 +99,11 @@ public class AdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// May run more than once (see SetGDPRConsent); SDK setup and rewarded-video handlers are added
-    /// only the first time.
+    /// May run more than once (see SetGDPRConsent); SDK setup, the interstitial timer and
+    /// rewarded-video handlers are added only the first time.
     /// </summary>
     public void Initialize (bool isConsent) {
         m_isGdprConsent = isConsent;
-
-        // Every call starts another interstitial timer coroutine.
-        StartCoroutine (TimerShowInterstitial ());
 
         if (RemoteConfigManager.Instance != null) {
             // The remote value replaces the serialized default of 120 seconds.
@@ -114,6 +111,8 @@ public class AdsManager : MonoBehaviour {
         }
 
         if (!m_initialized) {
+            StartCoroutine (TimerShowInterstitial ());
+
             MobileAds.Initialize (m_admobId);
 
             m_rewardedVideo = RewardBasedVideoAd.Instance;

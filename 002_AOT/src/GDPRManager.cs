@@ -69,9 +69,9 @@ public class GDPRManager
                     bool result = html.Contains("true");
                     PlayerPrefs.SetInt("ue_state", (result) ? (int)UeState.UE : (int)UeState.NotUE);
                     // Outside the region, consent is stored as Accept so later runs skip the
-                    // prompt. The ads manager is not told here.
+                    // prompt, and the ads manager is told.
                     if (!result)
-                        PlayerPrefs.SetInt("isgdrpconsent_state", (int)GdprState.Accept);
+                        SetGdprConsent(GdprState.Accept);
                     callback(html.Contains("true"));
                 }
             }

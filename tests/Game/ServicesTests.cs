@@ -117,6 +117,14 @@ public class ServicesTests : GameTest, IDisposable
         Host.Run(120f, 0.5f);
         ads.ShowInterstitialTime(() => closed++);
         Assert.True(closed == 2 && InterstitialAd.last != interstitial);
+        // Consent changed twice mid-interval starts no other timer: nothing is due until 120 s after the last.
+        Host.Run(60f, 0.5f);
+        ads.SetGDPRConsent(false);
+        ads.SetGDPRConsent(true);
+        interstitial = InterstitialAd.last;
+        Host.Run(59f, 0.5f);
+        ads.ShowInterstitialTime(() => closed++);
+        Assert.True(closed == 3 && InterstitialAd.last == interstitial);
 
         bool? rewarded = null;
         ads.ShowRewardedVideo(ok => rewarded = ok);
@@ -223,7 +231,7 @@ public class ServicesTests : GameTest, IDisposable
         answer = "false";
         Restart();
         Assert.IsType<UIMainMenu>(Boot());
-        Assert.True(m_hits == 2 && PlayerPrefs.GetInt("ue_state") == 2 && PlayerPrefs.GetInt("isgdrpconsent_state") == 1);
+        Assert.True(m_hits == 2 && PlayerPrefs.GetInt("ue_state") == 2 && PlayerPrefs.GetInt("isgdrpconsent_state") == 1 && UnityAds.gdprConsent == true);
 
         // Offline: asked, nothing stored.
         PlayerPrefs.DeleteAll();
