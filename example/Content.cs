@@ -369,11 +369,11 @@ public static class Content
         Add<CoinsCounter>(Go("Coins", parent), "m_itemDataBase", ItemDataBase.Instance, "m_stockCurrency", Text(parent, "CoinsText"));
     }
 
-    // A toggle whose change calls the screen's method, as a listener set in the editor.
-    static Toggle Toggle(GameObject parent, string name, UIBase screen, string method)
+    // A toggle whose change calls the target's method (a property's setter is "set_" + its name), as a listener set in the editor.
+    static Toggle Toggle(GameObject parent, string name, MonoBehaviour target, string method)
     {
         var toggle = Add<Toggle>(Go(name, parent));
-        toggle.onValueChanged.AddPersistentListener(screen, method);
+        toggle.onValueChanged.AddPersistentListener(target, method);
         return toggle;
     }
 
@@ -502,12 +502,13 @@ public static class Content
 
         var debug = Go("DebugManager", null);
         var options = Go("Options", debug);
-        Add<global::DebugManager.DebugManager>(debug, "m_Extension", Host.Prefab("DebugExtension"), "m_ShowDebugButton", Button(debug, "ShowDebugButton", false),
-            "m_RuntimeHierarchy", Go("RuntimeHierarchy", debug), "m_RuntimeHierarchyToogle", Add<Toggle>(Go("HierarchyToggle", options)),
-            "m_IngameDebugConsole", Go("IngameDebugConsole", debug), "m_IngameDebugConsoleToogle", Add<Toggle>(Go("ConsoleToggle", options)),
-            "m_GraphyManager", Go("Graphy", debug).AddComponent<GraphyManager>(), "m_GraphyManagerToogle", Add<Toggle>(Go("GraphyToggle", options)),
-            "m_fpsDropdown", Dropdown(options, "Fps"), "m_systemInfoDropdown", Dropdown(options, "SystemInfo"), "m_audioDropdown", Dropdown(options, "Audio"),
-            "m_ramDropdown", Dropdown(options, "Ram"), "m_Options", options);
+        var dm = debug.AddComponent<global::DebugManager.DebugManager>();
+        Set(dm, "m_Extension", Host.Prefab("DebugExtension"), "m_ShowDebugButton", Button(debug, "ShowDebugButton", false),
+            "m_RuntimeHierarchy", Go("RuntimeHierarchy", debug), "m_RuntimeHierarchyToogle", Toggle(options, "HierarchyToggle", dm, "set_runtimeHierarchyActive"),
+            "m_IngameDebugConsole", Go("IngameDebugConsole", debug), "m_IngameDebugConsoleToogle", Toggle(options, "ConsoleToggle", dm, "set_ingameDebugConsoleActive"),
+            "m_GraphyManager", Go("Graphy", debug).AddComponent<GraphyManager>(), "m_GraphyManagerToogle", Toggle(options, "GraphyToggle", dm, "set_graphyManagerActive"),
+            "m_fpsDropdown", Dropdown(options, "Fps", dm, "set_fpsStateInt"), "m_systemInfoDropdown", Dropdown(options, "SystemInfo", dm, "set_systemInfoStateInt"),
+            "m_audioDropdown", Dropdown(options, "Audio", dm, "set_audioStateInt"), "m_ramDropdown", Dropdown(options, "Ram", dm, "set_ramStateInt"), "m_Options", options);
 
         var ui = Go("UIManager", null);
         Add<UIManager>(ui, "m_screens", s_Screens);
@@ -523,10 +524,11 @@ public static class Content
         Add<T>(go, fields);
     }
 
-    static Dropdown Dropdown(GameObject parent, string name)
+    static Dropdown Dropdown(GameObject parent, string name, MonoBehaviour target, string method)
     {
         var dropdown = Add<Dropdown>(Go(name, parent));
         dropdown.AddOptions(Enum.GetNames(typeof(GraphyManager.ModuleState)).ToList());
+        dropdown.onValueChanged.AddPersistentListener(target, method);
         return dropdown;
     }
 

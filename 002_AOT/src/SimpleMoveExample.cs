@@ -28,7 +28,7 @@ public class SimpleMoveExample : MonoBehaviour
     {
         // Each frame moves a fraction deltaTime*Speed of the remaining gap, easing out; at 60 fps
         // and Speed 10 that is about a sixth.
-        this.transform.position = Vector3.Lerp(m_previous, m_target, Time.deltaTime * Speed);
+        this.transform.position = Vector3.Slerp(m_previous, m_target, Time.deltaTime * Speed);
 
         this.m_previous = transform.position;
 

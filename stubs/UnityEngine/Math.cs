@@ -58,6 +58,19 @@ namespace UnityEngine
         }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
+        // Spherical: the direction turns from a's towards b's by t of the angle between them; the length goes linearly.
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            Vector3 na = a.normalized, nb = b.normalized;
+            if (na == zero || nb == zero) return Lerp(a, b, t);
+            float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+            // The turn's side: b's direction less its part along a's (any perpendicular when they are opposite).
+            Vector3 side = (nb - na * dot).normalized;
+            if (side == zero && dot < 0f) side = Cross(na, Math.Abs(na.x) < 0.9f ? right : up).normalized;
+            float angle = (float)Math.Acos(dot) * t;
+            return (na * (float)Math.Cos(angle) + side * (float)Math.Sin(angle)) * (a.magnitude + (b.magnitude - a.magnitude) * t);
+        }
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
             Vector3 d = target - current;

@@ -1,102 +1,72 @@
-using System.Collections.Generic;
-using System.IO;
 using StandIn;
 using Tayx.Graphy;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using DM = DebugManager.DebugManager;
 
-public class DebugMenuTests
+public class DebugMenuTests : GameTest
 {
     GameObject m_Button, m_Hierarchy, m_Console, m_Options;
     GraphyManager m_Graphy;
     Toggle m_HierarchyToggle, m_ConsoleToggle, m_GraphyToggle;
     Dropdown m_Fps, m_Ram;
 
-    public DebugMenuTests()
-    {
-        Host.Reset();
-        Host.PrefsFolder = Path.Combine(Path.GetTempPath(), "standin-tests-prefs-" + System.Environment.ProcessId);
-        PlayerPrefs.DeleteAll();
-    }
-
-    // The scene's DebugManager with its serialized objects; the UI events are bound as in the inspector.
+    // The DebugManager of Content's boot scene "1_Load", with its objects, toggles and dropdowns as the scene joins them.
     DM Make()
     {
-        DM dm = null;
-        Host.Build(() =>
-        {
-            var root = new GameObject("DebugManager");
-            dm = root.AddComponent<DM>();
-            System.Func<string, GameObject> child = n => { var g = new GameObject(n); g.transform.SetParent(root.transform, false); return g; };
-            System.Func<string, UnityAction<bool>, Toggle> toggle = (n, set) => { var t = child(n).AddComponent<Toggle>(); t.onValueChanged.AddListener(set); return t; };
-            System.Func<string, UnityAction<int>, Dropdown> dropdown = (n, set) =>
-            {
-                var d = child(n).AddComponent<Dropdown>();
-                d.AddOptions(new List<string> { "FULL", "TEXT", "BASIC", "BACKGROUND", "OFF" });
-                d.onValueChanged.AddListener(set);
-                return d;
-            };
-            m_Button = child("ShowDebug");
-            m_Button.SetActive(false);
-            m_Hierarchy = child("Hierarchy"); m_Console = child("Console"); m_Options = child("Options");
-            m_Graphy = child("Graphy").AddComponent<GraphyManager>();
-            m_HierarchyToggle = toggle("HierarchyToggle", v => dm.runtimeHierarchyActive = v);
-            m_ConsoleToggle = toggle("ConsoleToggle", v => dm.ingameDebugConsoleActive = v);
-            m_GraphyToggle = toggle("GraphyToggle", v => dm.graphyManagerActive = v);
-            m_Fps = dropdown("Fps", v => dm.fpsStateInt = v);
-            m_Ram = dropdown("Ram", v => dm.ramStateInt = v);
-            var fields = new Dictionary<string, object>
-            {
-                { "m_Extension", Host.Prefab("Extension") }, { "m_ShowDebugButton", m_Button }, { "m_RuntimeHierarchy", m_Hierarchy },
-                { "m_RuntimeHierarchyToogle", m_HierarchyToggle }, { "m_IngameDebugConsole", m_Console }, { "m_IngameDebugConsoleToogle", m_ConsoleToggle },
-                { "m_GraphyManager", m_Graphy }, { "m_GraphyManagerToogle", m_GraphyToggle }, { "m_fpsDropdown", m_Fps }, { "m_ramDropdown", m_Ram },
-                { "m_systemInfoDropdown", dropdown("Advanced", v => dm.systemInfoStateInt = v) },
-                { "m_audioDropdown", dropdown("Audio", v => dm.audioStateInt = v) }, { "m_Options", m_Options },
-            };
-            foreach (var f in fields) Host.SetField(dm, f.Key, f.Value);
-        });
+        SceneManagerLoad("1_Load");
         Host.Frame();
+        DM dm = Object.FindObjectOfType<DM>();
+        System.Func<string, GameObject> child = n => dm.transform.Find(n).gameObject;
+        m_Button = child("ShowDebugButton");
+        m_Hierarchy = child("RuntimeHierarchy"); m_Console = child("IngameDebugConsole"); m_Options = child("Options");
+        m_Graphy = child("Graphy").GetComponent<GraphyManager>();
+        m_HierarchyToggle = child("Options/HierarchyToggle").GetComponent<Toggle>();
+        m_ConsoleToggle = child("Options/ConsoleToggle").GetComponent<Toggle>();
+        m_GraphyToggle = child("Options/GraphyToggle").GetComponent<Toggle>();
+        m_Fps = child("Options/Fps").GetComponent<Dropdown>();
+        m_Ram = child("Options/Ram").GetComponent<Dropdown>();
         return dm;
     }
 
+    // x and y are fractions of the screen (the boot scene renders at 70 %, 1344x756).
     static void Press(float x, float y, bool held)
     {
-        Host.SetMousePosition(new Vector3(x, y, 0f));
+        Host.SetMousePosition(new Vector3(x * UnityEngine.Screen.width, y * UnityEngine.Screen.height, 0f));
         Host.SetButton("Fire1", held);
         Host.Frame();
     }
     static void Tap(float x, float y) { Press(x, y, true); Press(x, y, false); }
-    // On 1920x1080 the bands are 384 px wide and 216 px high: x = 300 lies in them, y = 300 does not.
+    // The corner bands are a fifth of the width and of the height: x = 0.15 lies in them, y = 0.3 does not.
     static void Gesture(bool bottomLeft = true)
     {
-        if (bottomLeft) Tap(300, 100);
-        Tap(300, 1000); Tap(1620, 100); Tap(1620, 1000);
-        Press(1620, 540, true); Press(300, 540, false);
+        if (bottomLeft) Tap(0.15f, 0.1f);
+        Tap(0.15f, 0.9f); Tap(0.85f, 0.1f); Tap(0.85f, 0.9f);
+        Press(0.85f, 0.5f, true); Press(0.15f, 0.5f, false);
     }
 
     [Fact]
     public void GestureShowsTheButtonKeepsItAfterARestartAndHidesIt()
     {
-        Assert.NotNull(Make().transform.Find("Extension(Clone)"));
+        Assert.NotNull(Make().transform.Find("DebugExtension(Clone)"));
         Gesture();
         Assert.True(m_Button.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("DebugMenuActive"));
 
         Host.Reset();
+        Content.Register();
         Make();
         Assert.True(m_Button.activeSelf);
 
-        Tap(960, 300);
+        Tap(0.5f, 0.3f);
         Gesture(bottomLeft: false);
         Assert.True(m_Button.activeSelf);
 
         Time.timeScale = 0f;
-        Tap(300, 100); Tap(300, 1000); Tap(1620, 100);
+        Tap(0.15f, 0.1f); Tap(0.15f, 0.9f); Tap(0.85f, 0.1f);
         Host.Run(2.1f);
-        Tap(1620, 1000); Press(1620, 540, true); Press(300, 540, false);
+        Tap(0.85f, 0.9f); Press(0.85f, 0.5f, true); Press(0.15f, 0.5f, false);
         Assert.True(m_Button.activeSelf);
 
         Gesture();

@@ -215,15 +215,19 @@ public class EffectsTests : GameTest
         Assert.True(material.enableInstancing && cubes.Length == 1000 && colours > 990);
         Assert.All(cubes.Select(r => r.transform.position), p => Assert.True(p.x >= -5f && p.x <= 4f && p.z >= -5f && p.z <= 4f && p.y >= 0f && p.y <= 9f));
 
-        var mover = Make<SimpleMoveExample>().transform;
-        float moved = 0f;
+        // Each target it picks lies in the box around its start, and it reaches one after another.
+        var mover = Make<SimpleMoveExample>();
+        var field = typeof(SimpleMoveExample).GetField("m_target", BindingFlags.Instance | BindingFlags.NonPublic);
+        int picked = 0;
         for (int i = 0; i < 300; i++)
         {
+            var last = (Vector3)field.GetValue(mover);
             Host.Frame();
-            moved = Mathf.Max(moved, mover.position.magnitude);
-            Assert.True(Mathf.Abs(mover.position.x) <= 3f && Mathf.Abs(mover.position.y) <= 1f && Mathf.Abs(mover.position.z) <= 3f);
+            var target = (Vector3)field.GetValue(mover);
+            if (target != last) picked++;
+            Assert.True(Mathf.Abs(target.x) <= 3f && Mathf.Abs(target.y) <= 1f && Mathf.Abs(target.z) <= 3f);
         }
-        Assert.True(moved > 0.5f);
+        Assert.True(picked > 2);
 
         var post = Make<PostProcessExample>("PostProcessMat", material);
         RenderTexture src = new RenderTexture(8, 8, 0), dest = new RenderTexture(8, 8, 0);

@@ -164,7 +164,10 @@ public class RulesTests : GameTest
             Host.SetAxis("Horizontal", 0f);
             Host.SetAxis("Vertical", 0f);
         };
+        Vector3 from = rules.player.transform.position, eye = Camera.main.transform.position;
         walk("Point1", 1f, 0f);
+        // The camera follows the player: it moved as far as the player walked.
+        Assert.Equal(rules.player.transform.position - from, Camera.main.transform.position - eye);
         Assert.Equal(TutorialGameRules.TutorialStep.MoveToSecondPoint, rules.currentTutorialStep);
         next();
         walk("Point2", -1f, 0.5f);
