@@ -26,7 +26,7 @@ public static class Content
     public const int Claws = 104, Knife = 106, StatsSkill = 2070, PowerSkill = 3000, FloorLayer = 8;
     public static readonly string[] Maps = { "map01", "map02" };
 
-    // Prefabs no database holds: the thrown grenade (nothing in the game throws it yet) and the map's pickups.
+    // Prefabs no database holds: the grenade the characters throw and the map's pickups.
     public static Granate granate;
     public static AidBoxPickup aidBox;
     public static AmmoPickup ammoBox;
@@ -46,6 +46,10 @@ public static class Content
         s_Icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
         s_Gray = new Material(Shader.Find("UI/Grayscale"));
         s_Screens = new List<UIManager.ScreenPrefab>();
+        var go = Host.Prefab("Granate");
+        granate = Add<Granate>(go, "m_id", Grenades, "m_speed", 2f, "m_shootingDistance", 10f, "m_timeToExplosive", 2f, "m_radiusExplosion", 3f,
+            "m_explosionParticle", Effect("Explosion").gameObject, "m_rigidBody", go.AddComponent<Rigidbody>(), "m_colliderBullet", go.AddComponent<BoxCollider>(),
+            "m_audioSource", go.AddComponent<AudioSource>(), "m_explosionSound", new[] { Clip("explosion") });
         RegisterDatabases();
         s_Settings = new[] { GameDifficultyType.Easy, GameDifficultyType.Normal, GameDifficultyType.Hard }
             .Select((d, i) => Setting(d, 1f + 0.5f * i, new[] { 11000, 2, 11001, 1 }, new[] { 11002, 1, 11003, 1 })).ToArray();
@@ -57,10 +61,6 @@ public static class Content
         };
         aidBox = Pickup<AidBoxPickup>("AidBox", "m_percentageToHeal", 0.25f);
         ammoBox = Pickup<AmmoPickup>("AmmoBox");
-        var go = Host.Prefab("Granate");
-        granate = Add<Granate>(go, "m_id", Grenades, "m_speed", 8f, "m_shootingDistance", 10f, "m_timeToExplosive", 2f, "m_radiusExplosion", 3f,
-            "m_explosionParticle", Effect("Explosion").gameObject, "m_rigidBody", go.AddComponent<Rigidbody>(), "m_colliderBullet", go.AddComponent<BoxCollider>(),
-            "m_audioSource", go.AddComponent<AudioSource>(), "m_explosionSound", new[] { Clip("explosion") });
         RegisterScreens();
         // The prices the store shows for the coin packs.
         for (int i = 1; i <= 4; i++) Billing.SetPrice("coinspack" + i, "$" + (2 * i - 1) + ".99");
@@ -238,7 +238,7 @@ public static class Content
     {
         var go = Host.Prefab("Character" + id);
         go.tag = "Player";
-        var player = Add<PlayerControl>(go, "m_id", id);
+        var player = Add<PlayerControl>(go, "m_id", id, "m_granate", granate);
         Set(player.charStatus, "m_hpMax", 200f);
         Add<PlayerInventory>(go, "m_weightMax", weightMax);
         go.AddComponent<Animator>();

@@ -50,5 +50,9 @@ public class InputPC : MonoBehaviour {
 		{
 			Messenger.Broadcast("reIn");
 		}
+		if(Input.GetKeyDown(KeyCode.G))
+		{
+			Messenger.Broadcast("thGr");
+		}
 	}
 }

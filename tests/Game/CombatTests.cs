@@ -88,6 +88,8 @@ public class CombatTests : GameTest
         RunUntil(() => player.isDead, 30f, 0.1f);
         Host.Frame();
         Assert.NotNull(Screen<UIRevive>());
+        // A dead player throws no grenade: the count after the revive is still the first.
+        Press(KeyCode.G);
 
         // The hp the player comes back with, read as "re" is heard (the enemies hit again in that frame).
         var revived = new List<float>();
@@ -101,7 +103,7 @@ public class CombatTests : GameTest
         Assert.Equal(new[] { player.charStatus.hpMax, player.charStatus.hpMax }, revived);
         Assert.Equal(850f, PlayerDataManager.Instance.itemsData.GetData(Content.Coins).stock);
         Host.Frame();
-        Assert.NotNull(Text(Screen<UIIngame>(), "Grenades"));
+        Assert.Equal("3", Text(Screen<UIIngame>(), "Grenades"));
 
         RunUntil(() => Screen<UIRevive>() != null, 30f, 0.1f);
         Host.Run(9.5f, 0.1f);
@@ -137,23 +139,37 @@ public class CombatTests : GameTest
         var enemies = rules.enemiesInstances.ToList();
         var hp = enemies.Select(e => e.charStatus.hp).ToList();
 
-        // Thrown from 16 units (speed 8 for its 2 s delay) so that it lands on the player.
-        var grenade = Object.Instantiate(Content.granate, player.transform.position + Vector3.left * 16f, Quaternion.LookRotation(Vector3.right));
-        grenade.Init(gun);
-        grenade.Fire();
+        // Thrown with G towards an enemy that holds the player: speed 2 for its 2 s delay lands it 4 units ahead.
+        int target = enemies.FindIndex(e => Distance(e, player) < 2f);
+        Host.SetMousePosition(Camera.main.WorldToScreenPoint(enemies[target].transform.position));
+        Host.Run(0.3f, 0.1f);
+        System.Func<string> count = () => Text(Screen<UIIngame>(), "Grenades");
+        Assert.Equal("3", count());
+        Press(KeyCode.G);
+        var grenade = Object.FindObjectOfType<Granate>();
+        Assert.Equal("2", count());
+        Vector3 landing = grenade.transform.position + grenade.transform.forward * 4f;
         Host.Run(1.9f, 0.1f);
         Assert.True(grenade != null);
         Host.Frame(0.1f);
         Assert.True(grenade == null);
         var perlin = Object.FindObjectOfType<CameraFallow>().GetComponentInChildren<CinemachineBasicMultiChannelPerlin>();
+        Assert.Equal(hp[target] - gun.power, enemies[target].charStatus.hp);
         for (int i = 0; i < enemies.Count; i++)
         {
-            float d = Distance(enemies[i], player);
-            if (d < 2f || d > 5f) Assert.Equal(d < 2f ? hp[i] - gun.power : hp[i], enemies[i].charStatus.hp);
+            if (Vector3.Distance(enemies[i].transform.position, landing) > 5f) Assert.Equal(hp[i], enemies[i].charStatus.hp);
         }
         Assert.InRange(perlin.m_AmplitudeGain, 0.2f, 0.8f);
         Host.Run(0.5f, 0.05f);
         Assert.Equal(0f, perlin.m_AmplitudeGain + perlin.m_FrequencyGain);
+
+        // The other two, then none is left: the key throws nothing.
+        Press(KeyCode.G);
+        Press(KeyCode.G);
+        Host.Run(2.1f, 0.1f);
+        Press(KeyCode.G);
+        Assert.Null(Object.FindObjectOfType<Granate>());
+        Assert.Equal("0", count());
 
         // Away from the enemies (firing a few rounds) onto the aid box, then across to the ammo box.
         Host.SetButton("Fire1", true);

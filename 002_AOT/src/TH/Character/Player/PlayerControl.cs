@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Character;
+using TH.Inventory;
 using TH.Inventory.Weapon;
 
 namespace TH.Character.Player
 {
     /// <summary>
-    /// The player, driven by the input events: moves, aims, fires while fire is held, reloads and
-    /// changes weapon; at death it asks to be revived.
+    /// The player, driven by the input events: moves, aims, fires while fire is held, reloads,
+    /// changes weapon and throws grenades; at death it asks to be revived.
     /// </summary>
     public class PlayerControl : CharControl
     {
@@ -15,6 +16,8 @@ namespace TH.Character.Player
         private CharMotor m_charMotor = new CharMotor();
         [SerializeField]
         private CharAnimator m_charAnimator = new CharAnimator();
+        [SerializeField]
+        private Granate m_granate;
 
         private bool m_isFiring;
 
@@ -38,6 +41,7 @@ namespace TH.Character.Player
             Messenger.AddListener<bool>(EventID.InputEvent.fire, FireEvent);
             Messenger.AddListener(EventID.InputEvent.reload, ReloadEvent);
             Messenger.AddListener(EventID.InputEvent.changeWeapon, ChangeWeaponEvent);
+            Messenger.AddListener(EventID.InputEvent.throwGrenade, ThrowGrenadeEvent);
             Messenger.AddListener(EventID.GameEvent.revive, ReviveEvent);
         }
 
@@ -48,6 +52,7 @@ namespace TH.Character.Player
             Messenger.RemoveListener<bool>(EventID.InputEvent.fire, FireEvent);
             Messenger.RemoveListener(EventID.InputEvent.reload, ReloadEvent);
             Messenger.RemoveListener(EventID.InputEvent.changeWeapon, ChangeWeaponEvent);
+            Messenger.RemoveListener(EventID.InputEvent.throwGrenade, ThrowGrenadeEvent);
             Messenger.RemoveListener(EventID.GameEvent.revive, ReviveEvent);
         }
 
@@ -96,6 +101,25 @@ namespace TH.Character.Player
             {
                 inventory.EquipItem(weapons[(weapons.IndexOf(inventory.weaponEquipped) + 1) % weapons.Count]);
             }
+        }
+
+        /// <summary>
+        /// Throws one grenade of the equipped stock, from the player along its facing; the stock is
+        /// the in-game item's and is not saved.
+        /// </summary>
+        private void ThrowGrenadeEvent()
+        {
+            Item granade = inventory.granadeEquipped;
+            GunWeapon gun = inventory.weaponEquipped as GunWeapon;
+            if (isDead || granade == null || granade.stock < 1f || gun == null)
+            {
+                return;
+            }
+            Granate shot = Instantiate(m_granate, transform.position, transform.rotation);
+            shot.Init(gun);
+            shot.Fire();
+            granade.stock--;
+            Messenger.Broadcast<float>(EventID.WeaponEvent.granadeAvailable, granade.stock);
         }
 
         private void ReviveEvent()
