@@ -14,6 +14,7 @@ namespace DebugManager
         private bool m_IsPressed             = false;
         private float m_TimeToActiveDebug    = 2.0f;
         [SerializeField] private bool m_DontDestroyOnLoad = true;
+        private static DebugManager m_Instance = null;
 
         #region RUNTIME_HIERARCHY_SECTION
         [Header("Runtime Hierarchy")]
@@ -52,9 +53,16 @@ namespace DebugManager
         private void Awake()
         {
             // The stored button visibility is only restored for the persistent instance; otherwise
-            // the button keeps its scene state.
+            // the button keeps its scene state. A scene loaded again keeps the first persistent
+            // instance and drops its own copy.
             if (m_DontDestroyOnLoad)
             {
+                if (m_Instance != null)
+                {
+                    Destroy(this.gameObject);
+                    return;
+                }
+                m_Instance = this;
                 DontDestroyOnLoad(this.gameObject);
 
                 m_ShowDebugButton.SetActive(PlayerPrefs.GetInt("DebugMenuActive", 0) == 1 ? true : false);

@@ -58,6 +58,11 @@ public class DebugMenuTests : GameTest
         Content.Register();
         Make();
         Assert.True(m_Button.activeSelf);
+        // The boot scene loaded again keeps the one manager, with its one extension.
+        Make();
+        Assert.Single(Object.FindObjectsOfType<DM>());
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "DebugExtension(Clone)");
+        Assert.True(m_Button.activeSelf);
 
         Tap(0.5f, 0.3f);
         Gesture(bottomLeft: false);
