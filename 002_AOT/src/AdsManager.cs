@@ -315,7 +315,8 @@ public class AdsManager : MonoBehaviour {
     }
 
     private void OnAdmobInterstitialClosed (object sender, EventArgs e) {
-        m_interstitial.OnAdClosed -= OnAdmobInterstitialClosed;
+        // With no interstitial made yet (before Initialize, or no id) there is no handler to remove.
+        if (m_interstitial != null) m_interstitial.OnAdClosed -= OnAdmobInterstitialClosed;
 
         if (onInterstitialClosed != null) onInterstitialClosed ();
 

@@ -68,6 +68,14 @@ public class CoreTests : GameTest
         // The interstitial was shown and closed (closing loads the next one), then the game quit.
         Assert.NotSame(ad, GoogleMobileAds.Api.InterstitialAd.last);
         Assert.True(Host.QuitRequested);
+
+        // With no interstitial id there is no ad to show: the game quits a frame later.
+        Restart(() => Host.SetField(AdsManager.Instance, "m_interstitialId", ""));
+        Screen<UIMainMenu>().ExitButtonOnClick();
+        Screen<UIExitGamePopup>().YesButtonOnClick();
+        Host.Frame();
+        Assert.True(Host.QuitRequested);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -213,13 +221,14 @@ public class CoreTests : GameTest
         return SoundManager.Instance.GetComponents<AudioSource>()[0];
     }
 
-    // A restart: everything goes but PlayerPrefs; boots to the main menu or the consent prompt.
-    static void Restart()
+    // A restart: everything goes but PlayerPrefs; boots to the main menu or the consent prompt (built runs once "1_Load" is built).
+    static void Restart(System.Action built = null)
     {
         Host.Reset();
         Host.WebRedirect = url => "http://127.0.0.1:1/";
         Content.Register();
         SceneManagerLoad("1_Load");
+        if (built != null) built();
         RunUntil(() => Screen<UIMainMenu>() != null || Screen<UIGdpr>() != null);
         Host.Frame();
     }
