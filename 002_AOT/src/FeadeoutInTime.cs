@@ -30,6 +30,9 @@ public class FeadeoutInTime : MonoBehaviour
 	}
 	public void ApplyFadeout()
 	{
+		// A fade already running is stopped, so Show can always cancel the one that runs.
+		if(m_coroutineFadeOut != null)
+		StopCoroutine(m_coroutineFadeOut);
 		m_coroutineFadeOut = StartCoroutine(FadeOutJoystickCoroutine());
 	}
 	#endregion

@@ -101,6 +101,7 @@ public class EffectsTests : GameTest
         Host.Frame();
         Assert.Equal(0.3f, group.alpha);
         fade.ApplyFadeout();
+        fade.ApplyFadeout();
         Host.Run(1f, 0.1f);
         Assert.InRange(group.alpha, 0.4f, 0.6f);
         fade.Show();
