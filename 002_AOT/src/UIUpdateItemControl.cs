@@ -13,7 +13,8 @@ public class UIUpdateItemControl : UIBehaviour {
     protected override void Awake() {
         base.Awake();
 
-        m_items = GetComponentsInChildren<UIUpdateItem>();
+        // Hidden items too, as ActiveItem shows them on demand.
+        m_items = GetComponentsInChildren<UIUpdateItem>(true);
     }
 
     public void DisableAllItem() {

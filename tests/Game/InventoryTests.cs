@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Character;
 using StandIn;
 using TH.Character.Enemy;
@@ -17,7 +19,14 @@ public class InventoryTests : MenuTest
     [Fact]
     public void WeaponMenuPreviewsBuysRespectsWeightAndUnselects()
     {
-        var pre = PreGame(3);
+        // The screen's power row starts hidden: the weapon preview shows it.
+        Boot();
+        var screens = (List<UIManager.ScreenPrefab>)typeof(UIManager).GetField("m_screens", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.Instance);
+        screens.Single(s => s.type == UIType.PreGame).prefab.transform.Find("Inventory/UpdateItems/Power").gameObject.SetActive(false);
+        Screen<UIMainMenu>().HordeGameButtonOnClick();
+        var pre = Screen<UIPreGame>();
+        pre.ShowPanel(3);
+        Host.Frame();
         var menu = pre.GetComponentInChildren<UIInventorySelection>();
         var player = Object.FindObjectOfType<PlayerControl>();
         Assert.Equal(new[] { Content.Rifle, Content.Shotgun }, menu.GetComponentsInChildren<UIItemInventoryButton>().Select(b => b.itemId));
