@@ -91,6 +91,11 @@ public class RulesTests : GameTest
         Assert.Equal(1000f + rules.gameData.coins + prizes, paid);
         Assert.Equal(0, rules.hordeData.coins);
         Assert.Null(Text(game, "Grenades"));
+        // The next horde is announced with its number, then the game's horde count.
+        var hordes = new List<int>();
+        Callback<int> current = n => hordes.Add(n), total = n => hordes.Add(-n);
+        Messenger.AddListener("nuCuHo", current);
+        Messenger.AddListener("nuHo", total);
         var ticks = new List<string>();
         RunUntil(() =>
         {
@@ -103,6 +108,9 @@ public class RulesTests : GameTest
             return rules.currentHorde == 2;
         }, 7f, 0.05f);
         Assert.Equal(new[] { "05", "04", "03", "02", "01", "00" }, ticks);
+        Messenger.RemoveListener("nuCuHo", current);
+        Messenger.RemoveListener("nuHo", total);
+        Assert.Equal(new[] { 2, -2 }, hordes);
         Assert.Equal(paid, SavedCoins);
         Assert.Equal(1, PlayerPrefs.GetInt("number_games"));
         Host.Run(1f, 0.1f);
