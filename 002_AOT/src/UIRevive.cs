@@ -86,6 +86,8 @@ public class UIRevive : UIBase {
     }
 
     public void ReviveAdOnClick() {
+        // The countdown waits while the video plays; with none to play, it goes on.
+        if(AdsManager.Instance.IsRewardVideoAvailable()) PauseTimer();
         AdsManager.Instance.ShowRewardedVideo((success) => {
             if(success) {
                 Revive();
@@ -93,6 +95,7 @@ public class UIRevive : UIBase {
             }
             else {
                 RestartTimer();
+                ContinueTimer();
             }
         });
     }
