@@ -28,9 +28,8 @@ public class PoolManager {
         }
 
         if (poolTemplate == null) {
-            // The new instance is left as it comes from the prefab, and the parent passed to the
-            // constructor is not used here.
-            poolTemplate = UnityEngine.Object.Instantiate (m_prefab);
+            // The new instance goes under the parent passed to the constructor.
+            poolTemplate = UnityEngine.Object.Instantiate (m_prefab, m_parent);
             m_pool.Add (poolTemplate);
         }
 

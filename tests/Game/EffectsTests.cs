@@ -155,10 +155,11 @@ public class EffectsTests : GameTest
     public void PoolHandsOutTheLowestFreeInstanceOrANewOne()
     {
         var prefab = Host.Prefab("Shot").AddComponent<APool>();
-        var pool = new PoolManager(null);
+        var parent = new GameObject("Pool").transform;
+        var pool = new PoolManager(parent);
         pool.SetPool(prefab);
         APool a = pool.GetPool(), b = pool.GetPool();
-        Assert.True(a != b && a.name == "Shot(Clone)");
+        Assert.True(a != b && a.name == "Shot(Clone)" && a.transform.parent == parent);
         b.Reuse();
         a.Reuse();
         Assert.Same(a, pool.GetPool());

@@ -39,7 +39,8 @@ namespace TH.Inventory.Weapon
 
         private void Awake()
         {
-            m_pool = new PoolManager(transform);
+            // Shots fly in world space, so they are kept at the scene root, not under the moving gun.
+            m_pool = new PoolManager(null);
             m_pool.SetPool(m_bullet);
             m_gunEffect = GetComponent<GunEffect>();
             if (m_gunEffect != null)
