@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using TH.Inventory.Weapon;
 
@@ -18,13 +19,15 @@ public class AExplosive : ABullet {
    #endregion
 
    public virtual void Exploit () {
-      // Receivers with several colliders in range take damage once for each collider.
+      // Receivers with several colliders in range take damage once.
       Collider[] colliders = Physics.OverlapSphere (transform.position, m_radiusExplosion);
+      List<IReciveDamage> damaged = new List<IReciveDamage> ();
 
       for (int i = 0; i < colliders.Length; i++) {
          IReciveDamage reciveDamage = colliders[i].GetComponent<IReciveDamage> ();
 
-         if (reciveDamage != null) {
+         if (reciveDamage != null && !damaged.Contains (reciveDamage)) {
+            damaged.Add (reciveDamage);
             reciveDamage.ReciveDamage (_power);
          }
       }
