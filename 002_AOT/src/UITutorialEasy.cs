@@ -72,6 +72,9 @@ public class UITutorialEasy : UIBase
         base.OnDestroy();
 
         Messenger.RemoveListener<EnveriomentShop>("stEn", OnStoreEnter);
+        // The movement and fire listeners too, when the panel goes before their first input.
+        Messenger.RemoveListener<Vector3>("di", OnDirection);
+        Messenger.RemoveListener<bool>("fiIn", OnFire);
 
         // Several steps set timeScale to 0. This restores normal speed if the panel is destroyed
         // while play is paused.
