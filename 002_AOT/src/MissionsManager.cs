@@ -73,7 +73,8 @@ public class MissionsManager : Singleton<MissionsManager>
     {
         while (m_isInGame)
         {
-            if (m_currentMission == null)
+            // With no mission available, none starts.
+            if (m_currentMission == null && m_MissionsAvailable.Count > 0)
             {
                 // Each mission is a fresh copy of its prefab, so its step counter starts from the
                 // serialized value.
