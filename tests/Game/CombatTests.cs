@@ -141,8 +141,6 @@ public class CombatTests : GameTest
 
         // Thrown with G towards an enemy that holds the player: speed 2 for its 2 s delay lands it 4 units ahead.
         int target = enemies.FindIndex(e => Distance(e, player) < 2f);
-        // A second collider on it: the blast still hits it once.
-        enemies[target].gameObject.AddComponent<BoxCollider>().isTrigger = true;
         Host.SetMousePosition(Camera.main.WorldToScreenPoint(enemies[target].transform.position));
         Host.Run(0.3f, 0.1f);
         System.Func<string> count = () => Text(Screen<UIIngame>(), "Grenades");

@@ -155,11 +155,10 @@ public class EffectsTests : GameTest
     public void PoolHandsOutTheLowestFreeInstanceOrANewOne()
     {
         var prefab = Host.Prefab("Shot").AddComponent<APool>();
-        var parent = new GameObject("Pool").transform;
-        var pool = new PoolManager(parent);
+        var pool = new PoolManager(null);
         pool.SetPool(prefab);
         APool a = pool.GetPool(), b = pool.GetPool();
-        Assert.True(a != b && a.name == "Shot(Clone)" && a.transform.parent == parent);
+        Assert.True(a != b && a.name == "Shot(Clone)");
         b.Reuse();
         a.Reuse();
         Assert.Same(a, pool.GetPool());

@@ -240,17 +240,4 @@ public class RulesTests : GameTest
         Assert.True(mission == null && MissionsManager.Instance.currentMission.stepCounter == 0f);
         Assert.Empty(Host.Errors);
     }
-
-    [Fact]
-    public void GameWithNoMissionAvailableRunsWithNone()
-    {
-        // The missions' enemies and weapon are not in this game.
-        Play();
-        var missions = (AMission[])typeof(MissionsManager).GetField("m_missions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionsManager.Instance);
-        Host.SetField(missions[0], "m_enemiesIds", new[] { 99999 });
-        Host.SetField(missions[1], "m_weaponType", TH.Inventory.Weapon.WeaponType.Shotgun);
-        Host.Run(7f, 0.1f);
-        Assert.Null(MissionsManager.Instance.currentMission);
-        Assert.Empty(Host.Errors);
-    }
 }

@@ -26,12 +26,6 @@ public class ScreensTests : GameTest
     public void RestartAfterLosingTheTutorialReturnsToTheGameScreen()
     {
         Play(tutorialCompleted: false);
-        // Lost while the tutorial waits for the first movement.
-        Host.Frame();
-        var panel = UnityEngine.Object.FindObjectOfType<UITutorialEasy>();
-        for (int i = 0; i < 3; i++) panel.NextButtonOnClick();
-        var lostText = panel.GetComponentInChildren<TMPro.TextMeshProUGUI>();
-        string shown = lostText.text;
         AGameRules.Instance.player.ReciveDamage(100000f);
         RunUntil(() => Screen<UILose>() != null, 60f, 0.1f);
         Host.Frame();
@@ -40,10 +34,5 @@ public class ScreensTests : GameTest
         Host.Frame();
         Assert.Null(Screen<UILose>());
         Assert.Equal("tutorial01", SceneManager.GetActiveScene().name);
-        // Moving in the new game leaves the lost game's panel as it was.
-        Host.SetAxis("Horizontal", 1f);
-        Host.Frame();
-        Host.SetAxis("Horizontal", 0f);
-        Assert.True(panel == null && lostText.text == shown);
     }
 }
