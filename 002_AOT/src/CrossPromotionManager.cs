@@ -62,7 +62,6 @@ public class CrossPromotionManager : Singleton<CrossPromotionManager>
             m_promotions.promotions[i].icon = imgFile.texture != null ?
                Sprite.Create(imgFile.texture, new Rect(new Vector2(0, 0), new Vector2(imgFile.texture.width, imgFile.texture.height)), Vector2.zero)
                : null;
-            imgFile.Dispose();
         }
         yield break;
     }
