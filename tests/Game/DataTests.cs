@@ -26,10 +26,12 @@ public abstract class MenuTest : GameTest
         return menu;
     }
 
-    // The pre-game screen with one panel shown: 0 map, 1 characters, 2 coins shop, 3 weapons, 4 skill level.
-    protected static UIPreGame PreGame(int panel)
+    // The pre-game screen with one panel shown: 0 map, 1 characters, 2 coins shop, 3 weapons, 4 skill level (booted runs at the menu).
+    protected static UIPreGame PreGame(int panel, System.Action booted = null)
     {
-        Boot().HordeGameButtonOnClick();
+        var menu = Boot();
+        if (booted != null) booted();
+        menu.HordeGameButtonOnClick();
         var pre = Screen<UIPreGame>();
         pre.ShowPanel(panel);
         Host.Frame();

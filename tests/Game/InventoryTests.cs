@@ -20,13 +20,11 @@ public class InventoryTests : MenuTest
     public void WeaponMenuPreviewsBuysRespectsWeightAndUnselects()
     {
         // The screen's power row starts hidden: the weapon preview shows it.
-        Boot();
-        var screens = (List<UIManager.ScreenPrefab>)typeof(UIManager).GetField("m_screens", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.Instance);
-        screens.Single(s => s.type == UIType.PreGame).prefab.transform.Find("Inventory/UpdateItems/Power").gameObject.SetActive(false);
-        Screen<UIMainMenu>().HordeGameButtonOnClick();
-        var pre = Screen<UIPreGame>();
-        pre.ShowPanel(3);
-        Host.Frame();
+        var pre = PreGame(3, () =>
+        {
+            var screens = (List<UIManager.ScreenPrefab>)typeof(UIManager).GetField("m_screens", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.Instance);
+            screens.Single(s => s.type == UIType.PreGame).prefab.transform.Find("Inventory/UpdateItems/Power").gameObject.SetActive(false);
+        });
         var menu = pre.GetComponentInChildren<UIInventorySelection>();
         var player = Object.FindObjectOfType<PlayerControl>();
         Assert.Equal(new[] { Content.Rifle, Content.Shotgun }, menu.GetComponentsInChildren<UIItemInventoryButton>().Select(b => b.itemId));
