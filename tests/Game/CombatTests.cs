@@ -11,7 +11,7 @@ using TH.Inventory.Weapon;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the player, the enemies, their weapons, grenades, pickups and skills in a game on the map.
+// The player, the enemies, their weapons, grenades, pickups and skills in a game on the map.
 public class CombatTests : GameTest
 {
     static float Distance(Component a, Component b)

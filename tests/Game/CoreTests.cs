@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 4 (screen stack, focus, Escape, language, sound, pause, exit) and issue 9 (boot, home, pre-game), through Content.
+// The screen stack, focus, Escape, language, sound, pause and exit, and the boot, home and pre-game screens, through Content.
 public class CoreTests : GameTest
 {
     [Fact]

@@ -8,7 +8,7 @@ using TH.DAO;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the horde game's rules, the countdown between hordes, the tutorial and the missions.
+// The horde game's rules, the countdown between hordes, the tutorial and the missions.
 public class RulesTests : GameTest
 {
     static float Coins { get { return PlayerDataManager.Instance.itemsData.GetData(Content.Coins).stock; } }
