@@ -131,12 +131,12 @@ public class GPGSManager : Singleton<GPGSManager>
     {
         // Uses the stored total plus one without saving it. Achievement A gets a step per kill
         // while that value is at most 25, and B while it is at most 150.
-        int enemyk = PlayerPrefs.GetInt("number_enemies_killed", 0) + 1;
-        if (enemyk <= 25)
+        int enemiesKilled = PlayerPrefs.GetInt("number_enemies_killed", 0) + 1;
+        if (enemiesKilled <= 25)
         {
             PlayGamesPlatform.Instance.IncrementAchievement("YOUR_ACHIEVEMENT_ID_A", 1, success => { });
         }
-        if (enemyk <= 150)
+        if (enemiesKilled <= 150)
         {
             PlayGamesPlatform.Instance.IncrementAchievement("YOUR_ACHIEVEMENT_ID_B", 1, success => { });
         }

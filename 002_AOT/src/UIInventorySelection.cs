@@ -132,9 +132,9 @@ public class UIInventorySelection : UIBehaviour
             // Default items are never listed, so they can be neither bought nor unequipped here.
             if (!w.item.isDefault)
             {
-                var promo = Instantiate(m_buttonBase, m_content, false);
-                promo.Init(w);
-                m_itemButtons.Add(promo);
+                var button = Instantiate(m_buttonBase, m_content, false);
+                button.Init(w);
+                m_itemButtons.Add(button);
             }
         }
     }

@@ -21,9 +21,9 @@ namespace Character
         /// <summary>
         /// A negative amount takes hp away; hp stays between 0 and hpMax.
         /// </summary>
-        public void AddHp(float hp)
+        public void AddHp(float amount)
         {
-            m_hp = Mathf.Clamp(m_hp + hp, 0f, m_hpMax);
+            m_hp = Mathf.Clamp(m_hp + amount, 0f, m_hpMax);
         }
 
         public void SetCurrentExp(float exp)
