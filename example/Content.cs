@@ -357,9 +357,9 @@ public static class Content
         var noCoins = Screen<UINoCoins>(UIType.NoCoins, "m_itemDataBase", ItemDataBase.Instance).gameObject;
         Add<RewardedChecked>(Go("RewardCheck", noCoins), "m_ObjectActive", true, "m_Object", Button(noCoins, "RewardAdsButton"), "m_GrayScaleMaterial", s_Gray);
         var shop = Screen<UIShopIngame>(UIType.EnveriomentShop).gameObject;
-        var ammo = Inventory<UIInventorySelectionInGame>(Go("Inventory", shop));
-        var info = Go("AmmunInfo", ammo.gameObject);
-        Set(ammo, "m_infoAmmunPanel", info, "m_reloadPanel", Go("Reload", ammo.gameObject), "m_buyAmmunButton", Button(ammo.gameObject, "BuyAmmunButton"),
+        var inventory = Inventory<UIInventorySelectionInGame>(Go("Inventory", shop));
+        var info = Go("AmmunInfo", inventory.gameObject);
+        Set(inventory, "m_infoAmmunPanel", info, "m_reloadPanel", Go("Reload", inventory.gameObject), "m_buyAmmunButton", Button(inventory.gameObject, "BuyAmmunButton"),
             "m_maxAmmunText", Text(info, "MaxAmmun"), "m_currentAmmunText", Text(info, "CurrentAmmun"), "m_priceAmmunText", Text(info, "PriceAmmun"),
             "m_numberAmmunText", Text(info, "NumberAmmun"));
     }

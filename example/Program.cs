@@ -61,29 +61,29 @@ public static class Program
     static bool Perform(string line, out double wait)
     {
         wait = 0;
-        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0 || w[0].StartsWith("#")) return true;
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return true;
         try
         {
-            switch (w[0])
+            switch (words[0])
             {
                 case "quit": return false;
-                case "wait": wait = double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture); break;
+                case "wait": wait = double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "show": Show(); break;
-                case "click": Click(w[1], w.Skip(2).ToArray()); break;
+                case "click": Click(words[1], words.Skip(2).ToArray()); break;
                 case "key":
-                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
                     Host.SetKey(key, true);
                     releases.Add(() => Host.SetKey(key, false));
                     break;
                 case "button":
-                    Host.SetButton(w[1], true);
-                    releases.Add(() => Host.SetButton(w[1], false));
+                    Host.SetButton(words[1], true);
+                    releases.Add(() => Host.SetButton(words[1], false));
                     break;
-                case "hold": Host.SetButton(w[1], true); break;
-                case "release": Host.SetButton(w[1], false); break;
-                case "axis": Host.SetAxis(w[1], Num(w[2])); break;
-                case "mouse": Host.SetMousePosition(new Vector3(Num(w[1]), Num(w[2]), 0)); break;
+                case "hold": Host.SetButton(words[1], true); break;
+                case "release": Host.SetButton(words[1], false); break;
+                case "axis": Host.SetAxis(words[1], Num(words[2])); break;
+                case "mouse": Host.SetMousePosition(new Vector3(Num(words[1]), Num(words[2]), 0)); break;
                 default: Console.WriteLine("? commands: click <Method> [args], key <KeyCode>, button|hold|release <name>, axis <name> <v>, mouse <x> <y>, wait <s>, show, quit"); break;
             }
         }

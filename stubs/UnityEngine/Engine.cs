@@ -72,16 +72,16 @@ namespace UnityEngine
         internal static void Report(Exception e) { errors.Add(e); Debug.LogException(e); }
 
         // The most derived declaration of a message (private and inherited ones too), so an override runs once.
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            string key = type.FullName + ":" + name + ":" + argCount;
             MethodInfo m;
             lock (s_Methods)
             {
                 if (s_Methods.TryGetValue(key, out m)) return m;
                 for (Type t = type; m == null && t != null && t != typeof(Object); t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethodDefinition);
+                        .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argCount && !x.IsGenericMethodDefinition);
                 s_Methods[key] = m;
             }
             return m;

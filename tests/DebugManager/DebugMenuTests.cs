@@ -13,7 +13,7 @@ public class DebugMenuTests : GameTest
     Dropdown m_Fps, m_Ram;
 
     // The DebugManager of Content's boot scene "1_Load", with its objects, toggles and dropdowns as the scene joins them.
-    DM Make()
+    DM LoadDebugManager()
     {
         SceneManagerLoad("1_Load");
         Host.Frame();
@@ -49,17 +49,17 @@ public class DebugMenuTests : GameTest
     [Fact]
     public void GestureShowsTheButtonKeepsItAfterARestartAndHidesIt()
     {
-        Assert.NotNull(Make().transform.Find("DebugExtension(Clone)"));
+        Assert.NotNull(LoadDebugManager().transform.Find("DebugExtension(Clone)"));
         Gesture();
         Assert.True(m_Button.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("DebugMenuActive"));
 
         Host.Reset();
         Content.Register();
-        Make();
+        LoadDebugManager();
         Assert.True(m_Button.activeSelf);
         // The boot scene loaded again keeps the one manager, with its one extension.
-        Make();
+        LoadDebugManager();
         Assert.Single(Object.FindObjectsOfType<DM>());
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "DebugExtension(Clone)");
         Assert.True(m_Button.activeSelf);
@@ -85,7 +85,7 @@ public class DebugMenuTests : GameTest
     {
         PlayerPrefs.SetInt("debug_runtime_hierarchy_active", 1);
         PlayerPrefs.SetInt("debug_graphy_fps_active", 3);
-        DM dm = Make();
+        DM dm = LoadDebugManager();
         Assert.True(m_Hierarchy.activeSelf);
 
         dm.ChangeStateOptions();

@@ -28,7 +28,7 @@ public abstract class GameTest
         }
     }
 
-    // The screen on top of UIManager's stack, found as the focused screen.
+    // The live screen of that type, wherever it stands on UIManager's stack.
     protected static T Screen<T>() where T : UIBase
     {
         return UnityEngine.Object.FindObjectOfType<T>();
