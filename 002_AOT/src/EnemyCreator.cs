@@ -13,7 +13,7 @@ public class EnemyCreator
 	{
 		EnemyControl result = null;
         // Throws if the id has no entry in the enemy database.
-        result = (EnemyControl)MonoBehaviour.Instantiate(ScriptableObjectSingleton<EnemyDataBase>.Instance.GetDataById(enemyId).enemy);
+        result = MonoBehaviour.Instantiate(ScriptableObjectSingleton<EnemyDataBase>.Instance.GetDataById(enemyId).enemy);
 
 		Skill skillEffect = SkillCreator.CreateSkill(2070, 0, result);
 		if (skillEffect != null)

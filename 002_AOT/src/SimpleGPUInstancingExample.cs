@@ -18,7 +18,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
         for (int i = 0; i < 1000; i++)
         {
             // Integer Range excludes its max: x and z fall in -5..4, y in 0..9.
-            var obj = (Transform)Instantiate(Prefab,
+            var obj = Instantiate(Prefab,
                 new Vector3(Random.Range(-boundaryLimit, boundaryLimit), boundaryLimit + Random.Range(-boundaryLimit, boundaryLimit), Random.Range(-boundaryLimit, boundaryLimit)),
                 Quaternion.identity);
 
